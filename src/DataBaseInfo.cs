@@ -1,0 +1,200 @@
+using System;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.Linq;
+
+namespace AlriRa
+{
+    /// <summary>
+    /// Bağlanılmak istenilen server bilgilerini tutan sınıf.
+    /// </summary>
+    public class DataBaseInfo
+    {
+        private string name { get; set; }
+        public string hostName;
+        public string userId;
+        public string password;
+        public string catalogName;
+        public string connectionString;
+        public bool IntegradntegratedSecurity;
+        private CultureInfo cultureInfo = new CultureInfo("EN");
+        /// <summary>
+        /// Boş yapıcı method.
+        /// </summary>
+        public DataBaseInfo()
+        {
+
+        }
+        /// <summary>
+        /// Her text box alanının dolduruldağu ve connectionstring bilgisinin otamatik oluşturulan yapıcı method
+        /// </summary>
+        /// <param name="text"></param>
+        /// <param name="hostName"></param>
+        /// <param name="userId"></param>
+        /// <param name="password"></param>
+        /// <param name="catalogName"></param>
+        public DataBaseInfo(string text, string hostName, string userId, string password, string catalogName)
+        {
+            this.name = text;
+            this.hostName = hostName;
+            this.userId = userId;
+            this.password = password;
+            this.catalogName = catalogName;
+            this.connectionString = ConnectionStringBuild();
+        }
+        /// <summary>
+        /// connectionstring ve ih alanlar parse ile set edilen yapıcı method
+        /// </summary>
+        /// <param name="text"></param>
+        /// <param name="connectionString"></param>
+        public DataBaseInfo(string text, string connectionString)
+        {
+            this.name = text;
+            this.connectionString = connectionString;
+            ConnectionStringParse();
+        }
+        /// <summary>
+        /// Text box alanına girilen bilgiler ile connectionstring build methodu ile birleştirilerek oluşturlur.
+        /// </summary>
+        /// <returns></returns>
+        public string ConnectionStringBuild()
+        {
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+            builder.DataSource = hostName;
+            builder.UserID = userId;
+            builder.Password = password;
+            builder.InitialCatalog = catalogName;
+            builder.IntegratedSecurity = IntegradntegratedSecurity;
+            builder.MultipleActiveResultSets = false;
+            return builder.ConnectionString.ToString();
+        }
+        public void ConnectionStringChange(string connectionString)
+        {
+            this.connectionString = connectionString;
+            ConnectionStringParse();
+        }
+        public override string ToString()
+        {
+            return this.hostName.ToString() + @"\" + this.catalogName.ToString();
+        }
+        /// <summary>
+        /// Connectionstring bilgisini tek tek property alanlarına ayrıştırır.
+        /// </summary>
+        public void ConnectionStringParse()
+        {
+            if (connectionString.Trim().Equals(string.Empty))
+            {
+                hostName = "";
+                userId = "";
+                password = "";
+                catalogName = "";
+                if (name == null) name = "";
+            }
+            else
+            {
+                hostName = "";
+                userId = "";
+                password = "";
+                catalogName = "";
+                if (name == null) name = "";
+                string[] st = connectionString.Split(';');
+                if (st.Length > 0)
+                {
+                    foreach (var item in st)
+                    {
+                        if (item.ToUpper(cultureInfo).Contains("DATA SOURCE"))
+                        {
+                            string[] data = item.Split('=');
+                            if (data.Length > 0) hostName = data[1].ToString();
+                        }
+                        if (item.ToUpper(cultureInfo).Contains("INITIAL CATALOG"))
+                        {
+                            string[] data = item.Split('=');
+                            if (data.Length > 0) catalogName = data[1].ToString();
+                        }
+                        if (item.ToUpper(cultureInfo).Contains("INTEGRATED SECURITY"))
+                        {
+                            string[] data = item.Split('=');
+                            if (data.Length > 1 && data[1].Trim().ToUpper(cultureInfo).Equals("TRUE")) IntegradntegratedSecurity = true;
+                        }
+                        if (item.ToUpper(cultureInfo).Contains("USER ID"))
+                        {
+                            string[] data = item.Split('=');
+                            if (data.Length > 0) userId = data[1].ToString();
+                        }
+                        if (item.ToUpper(cultureInfo).Contains("PASSWORD"))
+                        {
+                            string[] data = item.Split('=');
+                            if (data.Length > 0) password = data[1].ToString();
+                        }
+                    }
+
+                }
+            }
+        }
+        /// <summary>
+        /// Property alalarını set edemek için kullanılan bir parametre
+        /// </summary>
+        /// <param name="name"></param>
+        /// <param name="connectionString"></param>
+        public void ConfigParamSet(string name, string connectionString)
+        {
+            this.name = name;
+            this.connectionString = connectionString;
+            ConnectionStringParse();
+        }
+
+        /// <summary>
+        /// Sunucu Ip si
+        /// </summary>
+        /// <returns></returns>
+        public string HostName()
+        {
+            return hostName;
+        }
+        /// <summary>
+        /// Sunucu için girilen kulanıcı adı
+        /// </summary>
+        /// <returns></returns>
+        public string UserId()
+        {
+            return userId;
+        }
+        /// <summary>
+        /// Sunucu için girilen kullanıcı şifresi
+        /// </summary>
+        /// <returns></returns>
+        public string Password()
+        {
+            return password;
+        }
+        /// <summary>
+        /// Sunucu için girilecek kataloğ adı
+        /// </summary>
+        /// <returns></returns>
+        public string DatabaseCatalog()
+        {
+            return catalogName;
+        }
+        /// <summary>
+        /// Ayrıştırmada düzenlenen kullanıcı bilgileri
+        /// </summary>
+        /// <returns></returns>
+        public string ConnectionString()
+        {
+            return connectionString;
+        }
+        /// <summary>
+        /// Sunucunun adı
+        /// </summary>
+        /// <returns></returns>
+        public string Name()
+        {
+            return name;
+        }
+        public void SetName(string newName)
+        {
+            this.name = newName;
+        }
+    }
+}
