@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds the program, its stand-ins and the tests, then runs the tests under Mono and Xvfb and
+# prints "N passed, N failed". Exits non-zero when a test fails or the build breaks.
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build tests/AlriRa.Tests.csproj -nologo -v q
+out=tests/bin/Debug/net48
+export MONO_IOMAP=all
+status=0
+( cd "$out" && xvfb-run -a mono xunit.console.exe AlriRa.Tests.dll -noappdomain -parallel none -xml results.xml ) || status=$?
+python3 - "$out/results.xml" <<'PY'
+import sys, xml.etree.ElementTree as ET
+a = ET.parse(sys.argv[1]).getroot().find('assembly')
+print(f"{a.get('passed')} passed, {a.get('failed')} failed, {a.get('skipped')} skipped")
+PY
+exit $status
