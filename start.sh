@@ -6,4 +6,5 @@ cd "$(dirname "$0")"
 dotnet build src/AlriRa.csproj -nologo -v q
 out=src/bin/Debug/net48
 cp stubs/erp12.exe.config "$out/"
+bash stubs/start-sql.sh
 cd "$out" && MONO_IOMAP=all exec mono AlriRa.exe

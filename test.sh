@@ -4,13 +4,19 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build tests/AlriRa.Tests.csproj -nologo -v q
+bash stubs/start-sql.sh
 out=tests/bin/Debug/net48
 export MONO_IOMAP=all
 status=0
+rm -f "$out/results.xml"
 ( cd "$out" && xvfb-run -a mono xunit.console.exe AlriRa.Tests.dll -noappdomain -parallel none -xml results.xml ) || status=$?
-python3 - "$out/results.xml" <<'PY'
+python3 - "$out/results.xml" <<'PY' || status=1
 import sys, xml.etree.ElementTree as ET
-a = ET.parse(sys.argv[1]).getroot().find('assembly')
-print(f"{a.get('passed')} passed, {a.get('failed')} failed, {a.get('skipped')} skipped")
+try:
+    a = ET.parse(sys.argv[1]).getroot().find('assembly')
+    print(f"{a.get('passed')} passed, {int(a.get('failed')) + int(a.get('errors') or 0)} failed, {a.get('skipped')} skipped")
+except Exception:
+    print("0 passed, 1 failed")
+    sys.exit(1)
 PY
 exit $status
