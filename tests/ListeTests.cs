@@ -1,0 +1,75 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace AlriRa.Tests
+{
+    /// <summary>Jobs 4 and 10: the listing in the main window and the update script.</summary>
+    public class ListeTests : IClassFixture<ErpDatabase>
+    {
+        readonly DataBaseInfo db;
+        public ListeTests(ErpDatabase erp) { db = erp.Info; Session.Login(db, 1); }
+
+        static DataTable Bound(FKasaIcmal f) => ((DataView)Session.Find<DataGridView>(f, "GRDList").DataSource).Table;
+
+        [Fact]
+        public void Listele_FillsTheGridWithTheDaysZReports()
+        {
+            Session.Login(db, 1);
+            using (var f = Session.Main(new DateTime(2026, 12, 14)))
+            {
+                var grid = Session.Find<DataGridView>(f, "GRDList");
+                Assert.Equal(new object[] { 1, 7 }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ZNO"].Value).OrderBy(z => z).ToArray());
+                Assert.False(grid.Columns["ICMAL"].Visible);
+
+                Session.Find<DateTimePicker>(f, "Dt1").Value = new DateTime(2026, 12, 15);
+                Session.Find<DateTimePicker>(f, "Dt2").Value = new DateTime(2026, 12, 15);
+                Session.Find<Button>(f, "btListele").PerformClick();
+                Assert.Equal(new object[] { 0 }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ZNO"].Value).ToArray());
+                var messages = Session.Modal(() => Session.DoubleClick(grid, 0));
+                Assert.Equal(new[] { "Z Raporu Alınması gerekir." }, messages);
+                Assert.Single(Session.Find<TabControl>(f, "tabC").TabPages);
+            }
+        }
+
+        [Fact]
+        public void RestrictedUser_ListsOnlyTheirLocation()
+        {
+            Session.Login(db, 2);
+            using (var f = Session.Main(new DateTime(2026, 12, 14)))
+            {
+                Assert.Equal(new[] { "Şube" }, Session.Find<ComboBox>(f, "cmbListeLoksayon").Items.Cast<object>().Select(o => o.ToString()).ToArray());
+                Assert.Equal(new object[] { 7 }, Bound(f).Rows.Cast<DataRow>().Select(r => r["Z_NO"]).ToArray());
+            }
+            Session.Login(db, 1);
+        }
+
+        [Fact]
+        public void UpdateScript_RunsAtStartWhenTheIniAsks_AndAddsTheGrandTotal()
+        {
+            File.WriteAllText(Session.IniPath, "Baska=1\r\nAcilistaVeritabaniGuncellensin=1\r\n");
+            using (var f = new FKasaIcmal())
+            {
+                var messages = Session.Modal(() => f.Show());
+                Assert.Equal(new[] { "Veritabanı güncellendi." }, messages);
+                Assert.Equal(new[] { "Baska=1", "AcilistaVeritabaniGuncellensin=0" }, File.ReadAllLines(Session.IniPath));
+            }
+            using (var f = Session.Main(new DateTime(2026, 12, 14)))
+            {
+                var rows = Bound(f).DefaultView.Cast<DataRowView>().ToList();
+                Assert.Equal(3, rows.Count);
+                var total = rows.Last();
+                Assert.Equal("GENEL_TOPLAM", total["SATIR_TURU"]);
+                Assert.Equal(2380m, total["NET_SATIS_TUTAR"]);
+                Assert.Equal(1350m, total["NAKIT"]);
+                Assert.Equal(7m, Convert.ToDecimal(total["FIS_SAYISI"]));
+                var grid = Session.Find<DataGridView>(f, "GRDList");
+                Session.DoubleClick(grid, 2);
+                Assert.Single(Session.Find<TabControl>(f, "tabC").TabPages);
+            }
+        }
+    }
+}
