@@ -80,7 +80,7 @@ namespace AlriRa.Tests
                         if (!f.Visible) continue;
                         if (!f.GetType().Name.Contains("MessageBox")) { f.Close(); continue; }
                         texts.Add(Field<string>(f, "msgbox_text"));
-                        var button = Field<Button[]>(f, "buttons").FirstOrDefault(b => b != null && b.DialogResult == answer);
+                        var button = Field<Button[]>(f, "buttons").FirstOrDefault(b => b != null && (b.DialogResult == answer || b.Text.Replace("&", "") == answer.ToString()));
                         if (button != null) button.PerformClick(); else f.Close();
                     }
                 };

@@ -515,13 +515,14 @@ namespace AlriRa.App
             return value;
         }
         /// <summary>
-        /// SatisDisi is created if null but not cleared here, so rows are appended to what it
-        /// holds; the totals reset only when the query returns rows.
+        /// SatisDisi is created if null and cleared, so a summary read back from its saved JSON
+        /// does not list its rows twice; the totals reset only when the query returns rows.
         /// </summary>
         private void LoadSatisDisi()
         {
             var tb = GetSatisDisi();
             if (SatisDisi == null) SatisDisi = new List<icmalItem>();
+            SatisDisi.Clear();
             if (tb != null && tb.Rows.Count > 0)
             {
                 DisTahsilatNakit = 0;
