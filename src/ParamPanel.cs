@@ -8,6 +8,7 @@
  * before the grid is usable, because CreateGrid reads the bound columns by name.
  */
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Drawing;
@@ -182,9 +183,8 @@ namespace AlriRa
 
                 // Decimal Tipindeki Param Degeri
                 if (row.Cells["DEGER_TIPI"].Value.ToString().Equals("decimal")) {
-                    // This branch reads a DEGERSAYI column rather than DEGER_DEC, and falls back
-                    // to 5 when the value is empty or unparseable.
-                    if (!decimal.TryParse(row.Cells["DEGERSAYI"].Value.ToString(), out decimal decimalValue)) 
+                    // Falls back to 5 when DEGER_DEC is empty or unparseable.
+                    if (!decimal.TryParse(row.Cells["DEGER_DEC"].Value.ToString(), out decimal decimalValue)) 
                                          decimalValue = 5;
                     row.Cells["HDEGER"] = new DataGridViewTextBoxCell();
                     DataGridViewTextBoxCell txt = (DataGridViewTextBoxCell)row.Cells["HDEGER"];
@@ -227,6 +227,16 @@ namespace AlriRa
             DataGridView  grd          = (DataGridView)ms.Tag;
             DataTable dt               = (DataTable)grd.DataSource;
 
+            // The shown class's rows are removed, DataObje's check inserts its default rows again,
+            // and a new panel in this one's place shows them.
+            string sinif = dt.Rows.Count > 0 ? dt.Rows[0]["SINIFI"].ToString() : "";
+            Program.DL.ExeCute("DELETE FROM KASA_ICMAL_PARAMS WHERE SINIFI=@SINIFI", new List<DataBaseParametre> { new DataBaseParametre("@SINIFI", "nvarchar", sinif, 80) }, Program.DBI);
+            new DataObje().DataBaseChecked();
+            Basic.ReadParameter();
+            ParamPanel yeni = new ParamPanel() { Dock = DockStyle.Fill, panelTitle = panelTitle };
+            Parent.Controls.Add(yeni);
+            yeni.LoadGrid(sinif);
+            Dispose();
         }
         #endregion
 
