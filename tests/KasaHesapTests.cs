@@ -52,6 +52,7 @@ namespace AlriRa.Tests
                 Assert.Equal(700m, k.ToplamNakit);
                 Assert.Equal(-50m, Giris(k, 101, g => g.difference));
                 Assert.Equal(300m, Giris(k, 102, g => g.value));
+                Assert.Equal(0m, Giris(k, 102, g => g.difference));
                 Assert.Equal(600m, k.ToplamKrediKart);
                 Assert.Equal(new[] { 1050m, 1000m, -50m }, k.HesapDurum.Select(h => h.value).ToArray());
                 Assert.Equal(1000m, Giris(k, 100, g => g.value));

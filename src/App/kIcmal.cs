@@ -456,7 +456,9 @@ namespace AlriRa.App
         /// <summary>
         /// Can be called again after counted values change. For ids 101–199 whose names end in
         /// "Nakit", the code is the name minus " Nakit", tillValue comes from GetKasaTutar and
-        /// difference is value minus tillValue; e.g. 500 counted against 450 expected gives 50.
+        /// difference is value, turned into that currency at its rate as SaveKasaVirman does,
+        /// minus tillValue; e.g. 500 counted against 450 expected gives 50, and 3150 of USD at 30
+        /// against 100 expected gives 5.
         /// </summary>
         public void CalcGirisNakit()
         {
@@ -468,7 +470,8 @@ namespace AlriRa.App
                     {
                         string dvz = item.name.Replace(" Nakit", "");
                         item.tillValue = GetKasaTutar(dvz);
-                        item.difference = item.value - item.tillValue;
+                        decimal kur = dvz == Basic.AnaParaBirimi ? 1 : Basic.kurlar.Find(k => k.ad.Equals(dvz))?.Kur ?? 1;
+                        item.difference = (item.value / kur) - item.tillValue;
                     }
                 }
             }

@@ -48,6 +48,9 @@ namespace FastReport.Design.StandardDesigner
             Width = 800;
             Height = 600;
             Controls.Add(txtLayout);
+            Button close = new Button() { Text = "Tamam", Dock = DockStyle.Bottom };
+            close.Click += (s, e) => Close();
+            Controls.Add(close);
             Load += (s, e) => txtLayout.Text = Designer.Report?.LayoutOrDefault().Replace("\r", "").Replace("\n", Environment.NewLine);
             FormClosing += (s, e) => { if (Designer.Report != null) Designer.Report.Layout = txtLayout.Text; };
         }
