@@ -6,7 +6,8 @@ set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 dir=${ALRIRA_PG:-/tmp/alrira-pg}
 bin=/usr/lib/postgresql/15/bin
-pgport=54329
+settings="$here/SqlServer/settings.json"
+pgport=$(python3 -c "import json,re,sys;print(re.search(r'Port=(\d+)', json.load(open(sys.argv[1]))['Postgres']).group(1))" "$settings")
 as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
 if [ "${1:-}" = stop ]; then
   [ -f "$dir/standin.pid" ] && kill "$(cat "$dir/standin.pid")" 2>/dev/null || true
@@ -25,7 +26,7 @@ if ! as_pg "$bin/pg_ctl" -D "$dir/data" status >/dev/null 2>&1; then
 fi
 dotnet build "$here/SqlServer/SqlServer.csproj" -nologo -v q >/dev/null
 [ -f "$dir/standin.pid" ] && kill "$(cat "$dir/standin.pid")" 2>/dev/null && sleep 0.5
-port=$(python3 -c "import json,sys;print(json.load(open(sys.argv[1]))['Port'])" "$here/SqlServer/settings.json")
+port=$(python3 -c "import json,sys;print(json.load(open(sys.argv[1]))['Port'])" "$settings")
 nohup dotnet "$here/SqlServer/bin/Debug/net10.0/SqlServerStandIn.dll" >"$dir/standin.log" 2>&1 &
 echo $! >"$dir/standin.pid"
 for _ in $(seq 1 120); do

@@ -18,7 +18,7 @@ using FastReport.Preview;
 
 namespace FastReport
 {
-    public class Report : IDisposable
+    public class Report
     {
         const int LinesPerPage = 60;
         internal string Layout = "";
@@ -125,10 +125,6 @@ namespace FastReport
         public void Export(ExportBase export, string fileName)
         {
             export.Export(this, fileName);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

@@ -168,7 +168,8 @@ sealed class TdsSession
     }
 
     /// <summary>
-    /// Skips ALL_HEADERS, keeping the transaction descriptor that it carries.
+    /// The offset after ALL_HEADERS; its transaction descriptor is not needed, as a session runs
+    /// one transaction at a time on its own connection.
     /// </summary>
     static int SkipHeaders(byte[] d)
     {
