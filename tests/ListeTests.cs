@@ -36,6 +36,28 @@ namespace AlriRa.Tests
         }
 
         [Fact]
+        public void AZOfUnknownStaffOrTill_IsToldAndOpensNoTab()
+        {
+            Assert.True(Program.DL.ExeCute(new System.Collections.Generic.List<string> {
+                "INSERT INTO FIS (ID,FIS_TARIHI,FIS_TURU,GENELTOPLAM,LOKASYON,CARI,CARI_PERSONEL) VALUES (3001,'2026-12-13 10:00:00',11,10,2,4,5),(3002,'2026-12-13 11:00:00',11,20,2,4,2)",
+                "INSERT INTO FIS_POS (FIS,Z_NO,Z_TARIHI,KASA_Z,PC_ID,POS_SIPARIS_TIPI) VALUES (3001,8,'2026-12-13 20:00:00',8,12,1),(3002,9,'2026-12-13 21:00:00',9,12,1)",
+                "INSERT INTO FINANS_DETAY (ID,FINANS,FINANS_ISLEM_TURU,DOVIZ_AD,KUR,KART_BORCLU,KART_ALACAKLI,TUTAR,FIS) VALUES (7002,0,1,1,1,199,4,20,3002)",
+                "INSERT INTO KASA_AD (ID,AD) VALUES (199,N'Tanımsız Kasa')" }, db));
+            Session.Login(db, 2);
+            using (var f = Session.Main(new DateTime(2026, 12, 13)))
+            {
+                var grid = Session.Find<DataGridView>(f, "GRDList");
+                int Row(int z) => grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["ZNO"].Value.Equals(z)).Index;
+                Assert.Equal(new[] { "Personel bulunamadı (5)" }, Session.Modal(() => Session.DoubleClick(grid, Row(8))));
+                var kasa = Session.Modal(() => Session.DoubleClick(grid, Row(9)));
+                Assert.StartsWith("Kasa tanımı bulunamadı.", kasa.Single());
+                Assert.Contains("Kasa Adı: Tanımsız Kasa", kasa.Single());
+                Assert.Single(Session.Find<TabControl>(f, "tabC").TabPages);
+            }
+            Session.Login(db, 1);
+        }
+
+        [Fact]
         public void RestrictedUser_ListsOnlyTheirLocation()
         {
             Session.Login(db, 2);
