@@ -9,7 +9,7 @@ out=tests/bin/Debug/net48
 export MONO_IOMAP=all
 status=0
 rm -f "$out/results.xml"
-( cd "$out" && xvfb-run -a mono xunit.console.exe AlriRa.Tests.dll -noappdomain -parallel none -xml results.xml ) || status=$?
+( cd "$out" && timeout 1800 xvfb-run -a mono xunit.console.exe AlriRa.Tests.dll -noappdomain -parallel none -xml results.xml ) || status=$?
 python3 - "$out/results.xml" <<'PY' || status=1
 import sys, xml.etree.ElementTree as ET
 try:
