@@ -69,7 +69,7 @@ static class Procedures
         var declared = new List<Declared>();
         var list = def.GetRange(i, asAt - i).Where(k => k.Type != T.Space).ToList();
         if (list.Count > 0 && list[0].IsSymbol("(") && TSql.Close(list, 0) == list.Count - 1) list = list.GetRange(1, list.Count - 2);
-        foreach (var part in Split(list))
+        foreach (var part in TSql.Split(list))
         {
             var p = part.Where(k => k.Type != T.Space).ToList();
             if (p.Count == 0) continue;
@@ -87,7 +87,7 @@ static class Procedures
         var body = def.GetRange(b, end - b);
 
         // The arguments: "[@name =] value", by name or by position.
-        var args = Split(t.GetRange(at, t.Count - at));
+        var args = TSql.Split(t.GetRange(at, t.Count - at));
         var bound = new List<Engine.Parameter>();
         for (int k = 0; k < declared.Count; k++)
         {
@@ -104,20 +104,6 @@ static class Procedures
             bound.Add(new Engine.Parameter { Name = d.Name, Type = TypeOf(d.Type), Value = Convert(TypeOf(d.Type), Literal(value, outer)) });
         }
         return e.Run(TSql.ToPg(body, n => Engine.Bind(n, bound)), bound);
-    }
-
-    static List<List<Token>> Split(List<Token> t)
-    {
-        var parts = new List<List<Token>> { new List<Token>() };
-        int depth = 0;
-        foreach (var k in t)
-        {
-            if (k.IsSymbol("(")) depth++;
-            if (k.IsSymbol(")")) depth--;
-            if (depth == 0 && k.IsSymbol(",")) parts.Add(new List<Token>());
-            else parts[^1].Add(k);
-        }
-        return parts;
     }
 
     static object Literal(List<Token> value, List<Engine.Parameter> outer)

@@ -126,18 +126,21 @@ static class TSql
     }
 
     /// <summary>The arguments between the '(' at open and its ')', split at the top-level commas.</summary>
-    public static List<List<Token>> Arguments(List<Token> t, int open, int close)
+    public static List<List<Token>> Arguments(List<Token> t, int open, int close) => Split(t.GetRange(open + 1, close - open - 1));
+
+    /// <summary>The tokens split at the commas outside parentheses.</summary>
+    public static List<List<Token>> Split(List<Token> t)
     {
-        var args = new List<List<Token>> { new List<Token>() };
+        var parts = new List<List<Token>> { new List<Token>() };
         int depth = 0;
-        for (int i = open + 1; i < close; i++)
+        foreach (var k in t)
         {
-            if (t[i].IsSymbol("(")) depth++;
-            if (t[i].IsSymbol(")")) depth--;
-            if (depth == 0 && t[i].IsSymbol(",")) args.Add(new List<Token>());
-            else args[^1].Add(t[i]);
+            if (k.IsSymbol("(")) depth++;
+            if (k.IsSymbol(")")) depth--;
+            if (depth == 0 && k.IsSymbol(",")) parts.Add(new List<Token>());
+            else parts[^1].Add(k);
         }
-        return args;
+        return parts;
     }
 
     static readonly Dictionary<string, string> Types = new(StringComparer.OrdinalIgnoreCase)
