@@ -51,6 +51,7 @@ namespace AlriRa
         public static void ReadParameter()
         {
             AnaParaBirimi = Program.DL.GetString("SELECT TOP 1 AD FROM DOVIZ_AD WHERE ID=1", "TRY", Program.DBI);
+            kurlar.Clear(); lokasyonlar.Clear(); pcler.Clear(); personeller.Clear(); kasalar.Clear(); projeler.Clear();
             LoadTablo("SON_DOVIZ_KUR");
             LoadTablo("LOKASYON");
             LoadTablo("PC_AD");

@@ -437,7 +437,8 @@ namespace AlriRa
             if (Basic.ClearList.Where(u => u.start).ToList().Count > 0)
             {
                 // ToTable copies the view, and the grid is then rebound to the copy's view, so
-                // later refills work on that copy.
+                // later refills work on that copy; its generated columns are hidden again as after
+                // the first load.
                 DataTable dt = ((DataView)GRDList.DataSource).ToTable();
                 if (dt != null && dt.Rows.Count > 0)
                 {
@@ -448,6 +449,7 @@ namespace AlriRa
                         GRDList.DataSource = dt.DefaultView;
                     }
                     Basic.ClearList.RemoveAll(u => u.start && u.remove);
+                    gridGorunumDuzenle();
                 }
                 GRDList.Refresh();
             }

@@ -106,9 +106,13 @@ namespace AlriRa.Tests
                 Assert.Equal("Kapandı", saved["DURUM"]);
                 Assert.Equal(string.Join(",", first), saved["FINANS"]);
 
-                Assert.Equal(2, Session.Find<DataGridView>(main, "GRDList").Rows.Count);
+                var grid = Session.Find<DataGridView>(main, "GRDList");
+                string[] Visible() => grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name).ToArray();
+                var shown = Visible();
+                Assert.Equal(2, grid.Rows.Count);
                 Session.Find<MenuStrip>(f, "menuStrip1").Items["tsKapat"].PerformClick();
-                Assert.Single(Session.Find<DataGridView>(main, "GRDList").Rows);
+                Assert.Single(grid.Rows);
+                Assert.Equal(shown, Visible());
                 main.Close();
             }
 

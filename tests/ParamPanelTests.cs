@@ -1,6 +1,8 @@
+using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using AlriRa.App;
 using Xunit;
 
 namespace AlriRa.Tests
@@ -64,6 +66,23 @@ namespace AlriRa.Tests
                 Assert.Equal(302, Basic.KasaFarkNereye);
                 Assert.Equal(System.DBNull.Value, Stored(bekle)["DEGER_DEC"]);
                 Assert.Equal(7.25m, Stored(sinir)["DEGER_DEC"]);
+            }
+        }
+
+        [Fact]
+        public void AfterKaydet_ANewZListsEachCurrencyAndEachTillOnce()
+        {
+            var (form, _, p) = Open();
+            using (form) Save(p);
+            using (var main = Session.Main(new DateTime(2026, 12, 14)))
+            {
+                var grid = Session.Find<DataGridView>(main, "GRDList");
+                Session.DoubleClick(grid, grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["ZNO"].Value.Equals(7)).Index);
+                var f = (FKasaHesap)Session.Find<TabControl>(main, "tabC").SelectedTab.Controls[0];
+                Assert.Equal(new[] { "USD Tutar", "EUR Tutar" }, Session.Field<kIcmal>(f, "kIcmal").NakitDovizGirisList.Select(g => g.name).ToArray());
+                var tills = Session.Find<ComboBox>(f, "cmbKasaVirman").Items.Cast<BaseTable>().Select(b => b.id).ToArray();
+                Assert.Equal(tills.Distinct(), tills);
+                main.Close();
             }
         }
 

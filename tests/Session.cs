@@ -17,8 +17,7 @@ namespace AlriRa.Tests
         public static void Login(DataBaseInfo db, long userId)
         {
             Program.DBI = db;
-            Basic.kurlar.Clear(); Basic.lokasyonlar.Clear(); Basic.pcler.Clear();
-            Basic.personeller.Clear(); Basic.kasalar.Clear(); Basic.projeler.Clear(); Basic.ClearList.Clear();
+            Basic.ClearList.Clear();
             Basic.curUser = Basic.GetErpUsers(db).Single(u => u.Id == userId);
             FKasaIcmal.SifreTumLokasyonlardaKullanilirGetir();
             AppSetup.instance = null;
