@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using AlriRa.App;
 using Xunit;
 
@@ -24,6 +28,21 @@ namespace AlriRa.Tests
             Session.DoubleClick(grid, row);
             return (FKasaHesap)Session.Find<TabControl>(main, "tabC").SelectedTab.Controls[0];
         }
+
+        /// <summary>Saves a layout of the Z's tables, as the designer does, and opens Z 1.</summary>
+        FKasaHesap WithLayout(FKasaIcmal main)
+        {
+            Program.DL.ExeCute("DELETE FROM RAPOR_BELGE", db);
+            var rd = ReportDesing.GetInstance();
+            rd.ReadDesing("FKasaHesap", "Kasa İcmal");
+            rd.DizaynData = "Kasa İcmal\r\n[kIcmal]\r\n[SatisDisi]";
+            rd.Save("FKasaHesap", "Kasa İcmal");
+            return OpenZ1(main);
+        }
+
+        static void Menu(FKasaHesap f, string item, Action<Form> fill, params string[] messages) =>
+            Assert.Equal(messages, Session.Modal(() => ((ToolStripMenuItem)Session.Find<MenuStrip>(f, "menuStrip1").Items["tsYazdir"]).DropDownItems
+                .Cast<ToolStripItem>().First(i => i.Text == item).PerformClick(), fill: fill));
 
         static decimal Giris(kIcmal k, int id, Func<icmalItem, decimal> value) => value(k.GirisNakit.Single(g => g.id == id));
         long Count(string sql) => Program.DL.GetInt64(sql, -1, db);
@@ -156,6 +175,52 @@ namespace AlriRa.Tests
                 Assert.Contains("Satış Dışı Nakit 150.00 TRY", pages);
                 Assert.Contains("GirisNakit", pages);
                 ReportManager.ReportPreview = null;
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void PrintMenu_ExportsTheZAsAnExcelXmlWorkbookAndAWebArchive()
+        {
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml"), mht = Path.ChangeExtension(xls, ".mht");
+            using (var main = Session.Main(Day))
+            {
+                var f = WithLayout(main);
+                Menu(f, "ExportXLS", d => Session.SaveAs(d, xls));
+                var cells = XDocument.Load(xls).Descendants().Where(e => e.Name.LocalName == "Row")
+                    .Select(r => string.Join("/", r.Elements().Select(c => c.Value))).ToArray();
+                Assert.Equal("Kasa İcmal", cells[0]);
+                Assert.Contains(cells, r => r.Contains("KASA-1/") && r.Contains("/Merkez Kasa/"));
+                Assert.Contains(cells, r => r.Contains("/Satış Dışı Nakit 150.00 TRY/150"));
+
+                Menu(f, "ExportHTML", d => Session.SaveAs(d, mht));
+                string archive = System.Net.WebUtility.HtmlDecode(File.ReadAllText(mht));
+                Assert.StartsWith("MIME-Version: 1.0", archive);
+                Assert.Contains("Content-Type: text/html", archive);
+                Assert.Contains("Satış Dışı Nakit 150.00 TRY | 150", archive);
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void PrintMenu_EMailGonder_LeavesAMessageWithThePdfAttached()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "FastReport_Mail");
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            using (var main = Session.Main(Day))
+            {
+                var f = WithLayout(main);
+                Menu(f, "EMailGonder", d =>
+                {
+                    Assert.Equal("Kasa İcmal Çıktısı", Session.Find<TextBox>(d, "Subject").Text);
+                    Session.Find<TextBox>(d, "Address").Text = "muhasebe@magaza.test";
+                    d.AcceptButton.PerformClick();
+                }, "E-posta sunucusu tanımlı değil, ileti dosyaya yazıldı: " + folder);
+                string eml = File.ReadAllText(Directory.GetFiles(folder, "*.eml").Single());
+                Assert.Contains("To: muhasebe@magaza.test", eml);
+                string pdf = Encoding.ASCII.GetString(Convert.FromBase64String(Regex.Match(eml, @"filename=Rapor\.pdf\s+([A-Za-z0-9+/=\s]+?)--").Groups[1].Value));
+                Assert.StartsWith("%PDF", pdf);
+                Assert.Contains("KASA-1", pdf);
                 main.Close();
             }
         }

@@ -64,9 +64,10 @@ namespace AlriRa.Tests
 
         /// <summary>
         /// Runs action while a timer answers every message box that it opens with answer and
-        /// closes every other new window; returns the texts of the message boxes.
+        /// hands every other new window to fill, or closes it; returns the texts of the message
+        /// boxes.
         /// </summary>
-        public static string[] Modal(Action action, DialogResult answer = DialogResult.OK)
+        public static string[] Modal(Action action, DialogResult answer = DialogResult.OK, Action<Form> fill = null)
         {
             var texts = new List<string>();
             var before = Application.OpenForms.Cast<Form>().ToList();
@@ -77,7 +78,7 @@ namespace AlriRa.Tests
                     foreach (Form f in Application.OpenForms.Cast<Form>().Except(before).ToArray())
                     {
                         if (!f.Visible) continue;
-                        if (!f.GetType().Name.Contains("MessageBox")) { f.Close(); continue; }
+                        if (!f.GetType().Name.Contains("MessageBox")) { if (fill != null) fill(f); else f.Close(); continue; }
                         texts.Add(Field<string>(f, "msgbox_text"));
                         var button = Field<Button[]>(f, "buttons").FirstOrDefault(b => b != null && (b.DialogResult == answer || b.Text.Replace("&", "") == answer.ToString()));
                         if (button != null) button.PerformClick(); else f.Close();
@@ -88,6 +89,15 @@ namespace AlriRa.Tests
                 timer.Stop();
             }
             return texts.ToArray();
+        }
+
+        /// <summary>Answers Mono's file dialog with a path, as a user types it and presses Save.</summary>
+        public static void SaveAs(Form dialog, string path)
+        {
+            var owner = (FileDialog)dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            T Part<T>(string name) => (T)typeof(FileDialog).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            Part<ComboBox>("fileNameComboBox").Text = path;
+            Part<Button>("openSaveButton").PerformClick();
         }
     }
 }

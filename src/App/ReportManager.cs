@@ -1,6 +1,7 @@
 /*
  * Loads a stored FastReport layout by form and layout name, gives it the caller's data, then opens
- * the designer, previews, prints or exports it to PDF according to the requested action. Both View
+ * the designer, previews, prints, exports it (PDF, Excel XML, MHT) or e-mails it according to the
+ * requested action. Both View
  * overloads follow one path. A new Report is built, the shared ReportDesing instance reads the
  * layout, every table is registered as a data source, and ReportView dispatches on the action.
  * Before the report runs, its first database connection is renamed and pointed at the program's
@@ -23,6 +24,7 @@ using FastReport.Export.RichText;
 using FastReport.Export.Xml;
 using FastReport.Export.Mht;
 using FastReport.Export.Pdf;
+using FastReport.Export.Email;
 
 
 namespace AlriRa.App
@@ -149,6 +151,36 @@ namespace AlriRa.App
                         export.EmbeddingFonts = true;
                         rp.Prepare();
                         rp.Export(export, saveFileDialog.FileName);
+                    }
+                }
+                else if (aksiyon == Aksiyon.ExportXLS || aksiyon == Aksiyon.ExportHTML)
+                {
+                    // Excel XML workbook or web archive (MHT), made only when the user confirms a
+                    // file name, as the PDF export is.
+                    bool xls = aksiyon == Aksiyon.ExportXLS;
+                    SaveFileDialog saveFileDialog = new SaveFileDialog();
+                    saveFileDialog.Filter = xls ? "Excel XML Dosyası|*.xml" : "Web Arşivi|*.mht";
+                    if (saveFileDialog.ShowDialog() == DialogResult.OK && saveFileDialog.FileName != "")
+                    {
+                        FastReport.Export.ExportBase export = xls ? (FastReport.Export.ExportBase)new XMLExport() : new MHTExport();
+                        export.ShowProgress = true;
+                        rp.Prepare();
+                        rp.Export(export, saveFileDialog.FileName);
+                    }
+                }
+                else if (aksiyon == Aksiyon.EMailGonder)
+                {
+                    // The report goes as a PDF attachment; the export's own dialog asks for the
+                    // recipient, subject and message, and the mail is sent only on its OK.
+                    PDFExport pdf = new PDFExport();
+                    pdf.Subject = DesingName + " Çıktısı";
+                    EmailExport export = new EmailExport();
+                    export.Export = pdf;
+                    export.Subject = DesingName + " Çıktısı";
+                    if (export.ShowDialog() == DialogResult.OK)
+                    {
+                        rp.Prepare();
+                        export.SendEmail(rp);
                     }
                 }
             }

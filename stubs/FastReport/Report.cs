@@ -2,7 +2,7 @@
  * Stand-in for the FastReport library (not served here): a report is a plain text layout. Each
  * layout line is printed as it is, except a line "[Name]", which prints the registered table of
  * that name; a new layout lists every registered table. Prepare lays the result out as text pages
- * that Show, Print and the PDF export use.
+ * that Show, Print and the exports use.
  */
 using System;
 using System.Collections.Generic;
@@ -124,7 +124,8 @@ namespace FastReport
 
         public void Export(ExportBase export, string fileName)
         {
-            export.Export(this, fileName);
+            using (FileStream fs = File.Create(fileName))
+                export.Export(this, fs);
         }
     }
 
