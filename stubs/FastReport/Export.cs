@@ -210,7 +210,7 @@ namespace FastReport.Export.Email
                 {
                     if (f.DialogResult != DialogResult.OK) return;
                     try { new MailAddress(address.Text); }
-                    catch (FormatException) { MessageBox.Show("Geçerli bir alıcı adresi giriniz."); e.Cancel = true; }
+                    catch (Exception) { MessageBox.Show("Geçerli bir alıcı adresi giriniz."); e.Cancel = true; }
                 };
                 DialogResult result = f.ShowDialog();
                 if (result == DialogResult.OK)
@@ -241,7 +241,7 @@ namespace FastReport.Export.Email
                 message.Subject = Subject;
                 message.SubjectEncoding = Encoding.UTF8;
                 message.Body = MessageBody;
-                message.BodyEncoding = Encoding.UTF8;
+                message.BodyEncoding = new UTF8Encoding(false);
                 foreach (Report report in reports)
                 {
                     MemoryStream ms = new MemoryStream();
