@@ -21,13 +21,7 @@ namespace AlriRa.Tests
         static readonly DateTime Day = new DateTime(2026, 12, 14);
 
         /// <summary>Opens Z 1 of KASA-1 with a double click on its row.</summary>
-        static FKasaHesap OpenZ1(FKasaIcmal main)
-        {
-            var grid = Session.Find<DataGridView>(main, "GRDList");
-            int row = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["ZNO"].Value.Equals(1)).Index;
-            Session.DoubleClick(grid, row);
-            return (FKasaHesap)Session.Find<TabControl>(main, "tabC").SelectedTab.Controls[0];
-        }
+        static FKasaHesap OpenZ1(FKasaIcmal main) => Session.OpenZ(main, 1);
 
         /// <summary>Saves a layout of the Z's tables, as the designer does, and opens Z 1.</summary>
         FKasaHesap WithLayout(FKasaIcmal main)
@@ -210,12 +204,14 @@ namespace AlriRa.Tests
             using (var main = Session.Main(Day))
             {
                 var f = WithLayout(main);
+                string subject = null;
                 Menu(f, "EMailGonder", d =>
                 {
-                    Assert.Equal("Kasa İcmal Çıktısı", Session.Find<TextBox>(d, "Subject").Text);
+                    subject = Session.Find<TextBox>(d, "Subject").Text;
                     Session.Find<TextBox>(d, "Address").Text = "muhasebe@magaza.test";
                     d.AcceptButton.PerformClick();
                 }, "E-posta sunucusu tanımlı değil, ileti dosyaya yazıldı: " + folder);
+                Assert.Equal("Kasa İcmal Çıktısı", subject);
                 string eml = File.ReadAllText(Directory.GetFiles(folder, "*.eml").Single());
                 Assert.Contains("To: muhasebe@magaza.test", eml);
                 string pdf = Encoding.ASCII.GetString(Convert.FromBase64String(Regex.Match(eml, @"filename=Rapor\.pdf\s+([A-Za-z0-9+/=\s]+?)--").Groups[1].Value));

@@ -76,9 +76,7 @@ namespace AlriRa.Tests
             using (form) Save(p);
             using (var main = Session.Main(new DateTime(2026, 12, 14)))
             {
-                var grid = Session.Find<DataGridView>(main, "GRDList");
-                Session.DoubleClick(grid, grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["ZNO"].Value.Equals(7)).Index);
-                var f = (FKasaHesap)Session.Find<TabControl>(main, "tabC").SelectedTab.Controls[0];
+                var f = Session.OpenZ(main, 7);
                 Assert.Equal(new[] { "USD Tutar", "EUR Tutar" }, Session.Field<kIcmal>(f, "kIcmal").NakitDovizGirisList.Select(g => g.name).ToArray());
                 var tills = Session.Find<ComboBox>(f, "cmbKasaVirman").Items.Cast<BaseTable>().Select(b => b.id).ToArray();
                 Assert.Equal(tills.Distinct(), tills);

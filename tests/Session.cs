@@ -52,6 +52,14 @@ namespace AlriRa.Tests
                 .Invoke(grd, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
         }
 
+        /// <summary>Opens a listed Z with a double click on its row; returns its tab's form.</summary>
+        public static FKasaHesap OpenZ(FKasaIcmal main, int zNo)
+        {
+            var grid = Find<DataGridView>(main, "GRDList");
+            DoubleClick(grid, grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["ZNO"].Value.Equals(zNo)).Index);
+            return (FKasaHesap)Find<TabControl>(main, "tabC").SelectedTab.Controls[0];
+        }
+
         /// <summary>Types a value into a grid cell as a user does, and lets the form react.</summary>
         public static void Type(DataGridView grd, int row, string column, string text)
         {
