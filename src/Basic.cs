@@ -59,8 +59,8 @@ namespace AlriRa
             LoadTablo("KASA_AD");
             LoadTablo("PROJE");
             LoadKasaIcmalParam();
-            Personel = personeller.First();
-            ErpProjeId = projeler.First().id;
+            Personel = personeller.FirstOrDefault();
+            ErpProjeId = projeler.FirstOrDefault()?.id ?? 0;
             LKontrol();
         }
         private static void LKontrol()

@@ -17,11 +17,11 @@ namespace AlriRa
         }
         public void WriteLog(LogLevel loglevel, string Message, Exception ex)
         {
-            logger.Log(loglevel, ex);
+            logger.Log(loglevel, ex, Message);
         }
         public void WriteLog(LogLevel loglevel, string Message, SqlException ex)
         {
-            logger.Log(loglevel, ex);
+            logger.Log(loglevel, ex, Message);
         }
 
     }

@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace AlriRa
 {
@@ -82,6 +83,7 @@ namespace AlriRa
         /// </summary>
         public void ConnectionStringParse()
         {
+            IntegradntegratedSecurity = false;
             if (connectionString.Trim().Equals(string.Empty))
             {
                 hostName = "";
@@ -97,40 +99,51 @@ namespace AlriRa
                 password = "";
                 catalogName = "";
                 if (name == null) name = "";
-                string[] st = connectionString.Split(';');
+                // A semicolon inside a quoted value does not end the segment.
+                string[] st = Regex.Split(connectionString, ";(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
                 if (st.Length > 0)
                 {
                     foreach (var item in st)
                     {
                         if (item.ToUpper(cultureInfo).Contains("DATA SOURCE"))
                         {
-                            string[] data = item.Split('=');
-                            if (data.Length > 0) hostName = data[1].ToString();
+                            string[] data = item.Split(new[] { '=' }, 2);
+                            if (data.Length > 1) hostName = Unquote(data[1]);
                         }
                         if (item.ToUpper(cultureInfo).Contains("INITIAL CATALOG"))
                         {
-                            string[] data = item.Split('=');
-                            if (data.Length > 0) catalogName = data[1].ToString();
+                            string[] data = item.Split(new[] { '=' }, 2);
+                            if (data.Length > 1) catalogName = Unquote(data[1]);
                         }
                         if (item.ToUpper(cultureInfo).Contains("INTEGRATED SECURITY"))
                         {
-                            string[] data = item.Split('=');
+                            string[] data = item.Split(new[] { '=' }, 2);
                             if (data.Length > 1 && data[1].Trim().ToUpper(cultureInfo).Equals("TRUE")) IntegradntegratedSecurity = true;
                         }
                         if (item.ToUpper(cultureInfo).Contains("USER ID"))
                         {
-                            string[] data = item.Split('=');
-                            if (data.Length > 0) userId = data[1].ToString();
+                            string[] data = item.Split(new[] { '=' }, 2);
+                            if (data.Length > 1) userId = Unquote(data[1]);
                         }
                         if (item.ToUpper(cultureInfo).Contains("PASSWORD"))
                         {
-                            string[] data = item.Split('=');
-                            if (data.Length > 0) password = data[1].ToString();
+                            string[] data = item.Split(new[] { '=' }, 2);
+                            if (data.Length > 1) password = Unquote(data[1]);
                         }
                     }
 
                 }
             }
+        }
+        /// <summary>
+        /// A value that the connection string builder quoted, such as Password="a=b", without its
+        /// quotes.
+        /// </summary>
+        private static string Unquote(string value)
+        {
+            if (value.Length > 1 && (value[0] == '"' || value[0] == '\'') && value[value.Length - 1] == value[0])
+                return value.Substring(1, value.Length - 2).Replace(new string(value[0], 2), value[0].ToString());
+            return value;
         }
         /// <summary>
         /// Property alalarını set edemek için kullanılan bir parametre

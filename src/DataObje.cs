@@ -706,19 +706,20 @@ END";
             return commandText;
         }
         /// <summary>
-        /// Each statement goes through a separate ExeCute call: identity_insert off, one lookup and
-        /// insert per record, then on. The lookup's "WHERE " is placed before item.Where. A failed
-        /// insert stores the data layer's error message in Error and the loop continues.
+        /// Each statement goes through a separate ExeCute call: identity_insert on, one lookup and
+        /// insert per record, then off. The lookup appends item.Where, which carries its own WHERE
+        /// keyword. A failed insert stores the data layer's error message in Error and the loop
+        /// continues.
         /// </summary>
         public void CreateFirstRecord()
         {
             if (FirstRecords.Count>0)
             {
                 List<string> sqlCommands = new List<string>();
-                IdentityOff();
+                IdentityOn();
                 foreach (DefaultRecord item in FirstRecords)
                 {
-                    if (Program.DL.GetInt64("SELECT TOP 1 ID FROM " + TableName + " WHERE " + item.Where, -1,Program.DBI) == -1)
+                    if (Program.DL.GetInt64("SELECT TOP 1 ID FROM " + TableName + " " + item.Where, -1,Program.DBI) == -1)
                     {
                         if(Program.DL.ExeCute(item.CommandText,Program.DBI))
                         {
@@ -726,7 +727,7 @@ END";
                         else Error = Program.DL.ErrorMessage().Message.ToString();
                     }
                 }
-                IdentityOn();
+                IdentityOff();
             }
         }
         public void IdentityOn()
@@ -800,7 +801,7 @@ END";
             string sqlCommand = "";
             foreach (var clmn in Columns)
             {
-                if (clmn.Proterties.Contains("identity"))
+                if (clmn.Proterties.ToLower().Contains("identity"))
                 {
                     sqlCommand = "SELECT Top(1) " + clmn.Name + " From " + TableName + " where 1=1 ";
                 }
@@ -813,7 +814,7 @@ END";
         }
         /// <summary>
         /// The identity column supplies the WHERE and every other column goes into SET, matched by
-        /// a case-sensitive "identity" test. Without a match no Where is added. With no
+        /// an "identity" test that ignores case. Without a match no Where is added. With no
         /// non-identity columns, the Substring length is -1 and throws ArgumentOutOfRangeException.
         /// </summary>
         public string GetUpdateCommandText()
@@ -823,7 +824,7 @@ END";
             string clmsnkey = "";
             foreach (var clmn in Columns)
             {
-                if (clmn.Proterties.Contains("identity"))
+                if (clmn.Proterties.ToLower().Contains("identity"))
                 {
                     clmsnkey = " Where " + clmn.Name + "=@" + clmn.Name;
                 }
@@ -898,7 +899,7 @@ END";
         private void CommandCreate()
         {
             CreateCommand = "Create Index Idx_" + Name + "_" + TableName + " ON " + TableName + "(" + Columns + ")";
-            DeleteCommand = "ALTER TABLE " + TableName + " DROP INDEX Idx" + Name + "_" + TableName;
+            DeleteCommand = "ALTER TABLE " + TableName + " DROP INDEX Idx_" + Name + "_" + TableName;
         }
     }
 }

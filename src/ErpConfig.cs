@@ -39,6 +39,7 @@ namespace AlriRa
             if (Erp12ConfigFileName == "")
             {
                 MessageBox.Show("Erp12 Config dosyası bulunamadı");
+                return db;
             }
 
             try
@@ -74,13 +75,15 @@ namespace AlriRa
                     if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         // The copy lands where the first check looks, so the next lookup skips the
-                        // dialog; the path returned is still the file the user picked.
-                        File.Copy(ofd.FileName, Application.StartupPath + "\\erp12.exe.config");
+                        // dialog; the path returned is still the file the user picked. A folder the
+                        // user cannot write to keeps no copy, and the next lookup asks again.
+                        try { File.Copy(ofd.FileName, Application.StartupPath + "\\erp12.exe.config"); }
+                        catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) { }
                         return ofd.FileName;
                     }
 
                     // Cancelling the dialog yields an empty name, which ErpConnectionStrings
-                    // reports with a message.
+                    // reports with a message and an empty list.
                     return "";
 
                 }

@@ -438,14 +438,14 @@ namespace AlriRa
             {
                 // ToTable copies the view, and the grid is then rebound to the copy's view, so
                 // later refills work on that copy; its generated columns are hidden again as after
-                // the first load.
+                // the first load. A row that a later Listele no longer shows is skipped.
                 DataTable dt = ((DataView)GRDList.DataSource).ToTable();
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     foreach (finalItem t in Basic.ClearList.Where(u => u.start && u.remove).ToList())
                     {
-                        DataRow row = dt.Select("ID='" + t.uid + "'")[0];
-                        dt.Rows.Remove(row);
+                        DataRow row = dt.Select("ID='" + t.uid + "'").FirstOrDefault();
+                        if (row != null) dt.Rows.Remove(row);
                         GRDList.DataSource = dt.DefaultView;
                     }
                     Basic.ClearList.RemoveAll(u => u.start && u.remove);
@@ -565,9 +565,14 @@ namespace AlriRa
 
             GRDList.Rows[e.RowIndex].DefaultCellStyle.BackColor = System.Drawing.Color.FromArgb(150, 112, 100);
             GRDList.Rows[e.RowIndex].DefaultCellStyle.ForeColor = System.Drawing.Color.White;
-            GRDList.Rows[e.RowIndex].DefaultCellStyle.Font =
-                new System.Drawing.Font(GRDList.Font, System.Drawing.FontStyle.Bold);
+            GRDList.Rows[e.RowIndex].DefaultCellStyle.Font = kalinFont ??
+                (kalinFont = new System.Drawing.Font(GRDList.Font, System.Drawing.FontStyle.Bold));
         }
+
+        /// <summary>
+        /// The grand-total row's bold font, made once.
+        /// </summary>
+        private System.Drawing.Font kalinFont;
 
         /// <summary>
         /// Case-insensitive set of data fields kept visible on the grand-total row.
@@ -598,7 +603,7 @@ namespace AlriRa
                     ".RAP_KASA_ICMAL_LISTESI.sql",
                     StringComparison.OrdinalIgnoreCase));
 
-            using (System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
+            using (System.IO.Stream stream = resourceName == null ? null : System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
             {
                 // A null stream shows an error and returns false without executing anything.
                 if (stream == null)

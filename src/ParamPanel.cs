@@ -124,8 +124,8 @@ namespace AlriRa
                         cmbCell.ValueMember = "ID";
 
                         // Preselects the stored DEGER_DEC. For example, 3 gives the filter "ID=3";
-                        // if no row matches, the combo is left blank.
-                        DataRow[] rd = dtSource.Select("ID=" + Convert.ToInt64(row.Cells["DEGER_DEC"].Value));
+                        // if it is null or no row matches, the combo is left blank.
+                        DataRow[] rd = row.Cells["DEGER_DEC"].Value == DBNull.Value ? new DataRow[0] : dtSource.Select("ID=" + Convert.ToInt64(row.Cells["DEGER_DEC"].Value));
                         if (rd.Length!= 0) 
                             cmbCell.Value = rd[0]["ID"];
                     }
@@ -173,9 +173,8 @@ namespace AlriRa
                                         decValue = 5;
                     row.Cells["HDEGER"] = new DataGridViewTextBoxCell();
                     DataGridViewTextBoxCell txt = (DataGridViewTextBoxCell)row.Cells["HDEGER"];
-                    // The "#" format drops a lone zero: 42 shows as "42", but 0 shows as an empty
-                    // string, which SaveParam then stores as null.
-                    txt.Value = decValue.ToString("#");
+                    // 42 shows as "42" and 0 as "0".
+                    txt.Value = decValue.ToString("#0");
                     // gridEditControl checks for exactly this "#" style before it attaches the
                     // digit-only key filter.
                     txt.Style.Format = "#";
@@ -376,15 +375,15 @@ namespace AlriRa
         private void SaveParam() {
             foreach (DataGridViewRow row in grdParam.Rows) {
                 string deger_tipi = row.Cells["DEGER_TIPI"].Value.ToString();
-                string deger      = row.Cells["HDEGER"].Value.ToString();
-                // Checks the runtime type of the cell at index 9; only a combo cell adds its
+                string deger      = row.Cells["HDEGER"].Value?.ToString() ?? "";
+                // Checks the runtime type of the HDEGER cell; only a combo cell adds its
                 // displayed text to the update.
-                string degerCombo = row.Cells[9].GetType().Name;
+                string degerCombo = row.Cells["HDEGER"].GetType().Name;
                 string comboStr   = "";
                 if (degerCombo == "DataGridViewComboBoxCell") {
                     // EditedFormattedValue is the AD text shown in the combo, which is saved into
                     // DEGER_STR next to the numeric ID.
-                    comboStr = ((DataGridViewComboBoxCell)row.Cells[9]).EditedFormattedValue.ToString() ;
+                    comboStr = ((DataGridViewComboBoxCell)row.Cells["HDEGER"]).EditedFormattedValue.ToString() ;
                 }
 
                 string update     = "UPDATE KASA_ICMAL_PARAMS SET ";
@@ -404,8 +403,7 @@ namespace AlriRa
                 if (deger_tipi == "bit") update += "DEGER_STR='"+deger.ToString().Replace("'","''")+"'";
                 if (deger_tipi == "time") update += "DEGER_STR='" + deger.ToString().Replace("'","''") + "'";
                 if (deger_tipi == "int") {
-                    // An empty int cell, including a zero that the "#" format displayed as empty,
-                    // is written as null.
+                    // An empty int cell is written as null.
                     if (deger == "") {
                         update += "DEGER_DEC=null";
                     } else {
@@ -581,6 +579,9 @@ namespace AlriRa
                 DataGridViewTextBoxEditingControl editControl = (DataGridViewTextBoxEditingControl)e.Control;
                 if (e.CellStyle.Format.Equals("#"))  {
                     editControlKeyPress = new KeyPressEventHandler(SadeceSayi);
+                    // An equal delegate left from an earlier "#" cell is taken off first, so the
+                    // filter is attached once.
+                    editControl.KeyPress -= editControlKeyPress;
                     editControl.KeyPress += editControlKeyPress;
                 } else {
                     if (editControlKeyPress != null) 
@@ -624,8 +625,9 @@ namespace AlriRa
         }
 
         /// <summary>
-        /// Places the overlays on the given cell. A text cell in a time row gets the picker, sized
-        /// to the cell. The HDEGER text cell of a [dbSec] row gets a Test button at its right edge.
+        /// Places the overlays on the given cell. The HDEGER text cell of a time row gets the
+        /// picker, sized to the cell. The HDEGER text cell of a [dbSec] row gets a Test button at
+        /// its right edge.
         /// Any other cell hides both overlays.
         /// </summary>
         private void GridObjectShow(object sender, DataGridViewCellEventArgs e)
@@ -641,7 +643,7 @@ namespace AlriRa
 
 
             // Time ObjeSi 
-            if (grdCell.GetType().Name.Equals("DataGridViewTextBoxCell") && row.Cells["DEGER_TIPI"].Value.ToString() == "time") {
+            if (grdCell.GetType().Name.Equals("DataGridViewTextBoxCell") && grd.Columns[e.ColumnIndex].Name == "HDEGER" && row.Cells["DEGER_TIPI"].Value.ToString() == "time") {
 
                 RECTANGLE = grd.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, true);
                 tm.Size = new Size(RECTANGLE.Width, RECTANGLE.Height);

@@ -76,6 +76,26 @@ namespace AlriRa.Tests
                 Assert.Equal(60m, Giris(k, 400, g => g.value));
                 main.Close();
             }
+
+            // A carry-over of 5 USD is expected as 5 USD, worth 150 TRY.
+            Assert.True(Program.DL.ExeCute(new List<string> {
+                "INSERT INTO FINANS (ID,PROJE,LOKASYON,KASA_AD,BELGENO,TARIH,ISLEM_TARIHI,FIS,BAGLI_FINANS,MOBIL_MI) VALUES (4002,1,1,101,'VIRMAN-2','2026-12-13 20:00:00','2026-12-13 20:00:00',0,0,0)",
+                "INSERT INTO FINANS_DETAY (ID,FINANS,FINANS_ISLEM_TURU,DOVIZ_AD,KUR,KART_BORCLU,KART_ALACAKLI,TUTAR,FIS) VALUES (4102,4002,4,2,30,101,109,5,0)" }, db));
+            try
+            {
+                using (var main = Session.Main(Day))
+                {
+                    var k = Session.Field<kIcmal>(OpenZ1(main), "kIcmal");
+                    Assert.Equal(350m, k.Devreden[0].value);
+                    Assert.Equal(15m, Giris(k, 102, g => g.tillValue));
+                    Assert.Equal(1200m, k.HesapDurum[0].value);
+                    main.Close();
+                }
+            }
+            finally
+            {
+                Program.DL.ExeCute(new List<string> { "DELETE FROM FINANS_DETAY WHERE ID=4102", "DELETE FROM FINANS WHERE ID=4002" }, db);
+            }
         }
 
         [Fact]
@@ -105,15 +125,23 @@ namespace AlriRa.Tests
 
                 first = k.finansIdStr.ToList();
                 Assert.Equal(2, first.Count);
-                var d = new DataTable();
-                Program.DL.TableFill(ref d, "SELECT F.BAGLI_FINANS,D.FINANS_ISLEM_TURU,D.DOVIZ_AD,D.KUR,D.KART_BORCLU,D.KART_ALACAKLI,D.TUTAR FROM FINANS_DETAY D INNER JOIN FINANS F ON F.ID=D.FINANS WHERE F.ID IN (" + string.Join(",", first) + ") ORDER BY D.ID", db);
-                var lines = d.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray.Select(v => v is decimal m ? m.ToString("0.##") : v.ToString()))).ToArray();
+                string[] Lines()
+                {
+                    var d = new DataTable();
+                    Program.DL.TableFill(ref d, "SELECT F.BAGLI_FINANS,D.FINANS_ISLEM_TURU,D.DOVIZ_AD,D.KUR,D.KART_BORCLU,D.KART_ALACAKLI,D.TUTAR FROM FINANS_DETAY D INNER JOIN FINANS F ON F.ID=D.FINANS WHERE F.ID IN (" + string.Join(",", k.finansIdStr) + ") ORDER BY D.ID", db);
+                    return d.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray.Select(v => v is decimal m ? m.ToString("0.##") : v.ToString()))).ToArray();
+                }
+                var lines = Lines();
                 Assert.Equal(new[] {
                     "90 90 2 30 101 0 1",        // one USD over, in USD
                     "90 91 1 1 0 101 30",       // and its value in TRY
                     "0 2 1 1 1 101 120",        // 120 TRY short, charged to the staff member
                     "0 4 1 1 109 101 500" },    // handed over to the main till
                     lines);
+                // Closing again without a new count posts the same figures.
+                Assert.True(k.HesapKapat());
+                Assert.Equal(lines, Lines());
+                Assert.True(k.finansIslemSil());
                 var saved = Program.DL.GetStringReader("SELECT * FROM KASA_ICMAL", db);
                 Assert.Equal(true, saved["ALINDI"]);
                 Assert.Equal("Kapandı", saved["DURUM"]);
@@ -141,6 +169,14 @@ namespace AlriRa.Tests
                 Assert.Equal(0, Count("SELECT COUNT(*) FROM FINANS_DETAY WHERE FINANS IN (" + string.Join(",", first) + ")"));
                 Assert.Equal(1, Count("SELECT COUNT(*) FROM KASA_ICMAL"));
                 Assert.Equal(80, Count("SELECT CAST(TUTAR AS BIGINT) FROM FINANS_DETAY WHERE FINANS_ISLEM_TURU=94 AND KART_BORCLU=101 AND KART_ALACAKLI=75995"));
+                // After another Listele the tab of the closed Z still closes.
+                var tabs = Session.Find<TabControl>(main, "tabC");
+                var tab = tabs.SelectedTab;
+                tabs.SelectedIndex = 0;
+                Session.Find<Button>(main, "btListele").PerformClick();
+                tabs.SelectedTab = tab;
+                Session.Find<MenuStrip>(f, "menuStrip1").Items["tsKapat"].PerformClick();
+                Assert.Single(Session.Find<DataGridView>(main, "GRDList").Rows);
                 main.Close();
             }
         }

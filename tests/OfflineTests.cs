@@ -29,6 +29,22 @@ namespace AlriRa.Tests
 
             var empty = new DataBaseInfo("e", " ");
             Assert.Equal("", empty.HostName());
+
+            var quoted = new DataBaseInfo("q", new DataBaseInfo("q", "srv", "sa", "a=b;c", "master").ConnectionString());
+            Assert.Equal("a=b;c", quoted.Password());
+            Assert.Equal("master", quoted.DatabaseCatalog());
+            dbi.ConnectionStringChange("Data Source=srv;User ID=sa;Password=gizli");
+            Assert.False(dbi.IntegradntegratedSecurity);
+        }
+
+        [Fact]
+        public void Table_UpdateAndLookupTextsKeyOnTheIdentityColumn()
+        {
+            var t = new Table("T");
+            t.ColumnsAdd("ID", "bigint", " Not Null Identity(100,1)", true);
+            t.ColumnsAdd("AD", "nvarchar(50)", "", false);
+            Assert.Equal("Update T Set AD=@AD Where ID=@ID", t.GetUpdateCommandText());
+            Assert.Equal("SELECT Top(1) ID From T where 1=1  And AD=@AD", t.GetFirstColumnValueCommandText());
         }
 
         [Fact]

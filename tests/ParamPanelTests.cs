@@ -46,26 +46,64 @@ namespace AlriRa.Tests
         public void LoadGrid_BuildsTheValueCellsFromTheStoredRowsAndTheirLists_AndSaveWritesThem()
         {
             long bekle = Add("Bekleme", "int", "NULL", "0", "''"), sinir = Add("Fark Sınırı", "decimal", "NULL", "12.5", "''");
+            long secim = Add("Seçim", "bigint", "NULL", "NULL", "'SELECT 1 AS ID,N''Bir'' AS AD'");
+            try
+            {
+                var (form, _, p) = Open();
+                using (form)
+                {
+                    var virman = (DataGridViewComboBoxCell)Row(p, 10).Cells["HDEGER"];
+                    Assert.Equal(new[] { "İşlem tarihi", "Z Tarihi" }, ((DataTable)virman.DataSource).Rows.Cast<DataRow>().Select(r => r["AD"]).ToArray());
+                    var fark = (DataGridViewComboBoxCell)Row(p, 20).Cells["HDEGER"];
+                    Assert.Equal(new object[] { 0L, 302L, 75995L }, ((DataTable)fark.DataSource).Rows.Cast<DataRow>().Select(r => r["ID"]).OrderBy(i => i).ToArray());
+                    Assert.Equal(75995L, Row(p, 30).Cells["HDEGER"].Value);
+                    Assert.Equal("0", Row(p, bekle).Cells["HDEGER"].Value);
+                    Assert.Null(Row(p, secim).Cells["HDEGER"].Value);
+                    Assert.Equal(12.5m.ToString("#0.#0"), Row(p, sinir).Cells["HDEGER"].Value);
+                    Assert.Equal(new[] { "AD", "HDEGER" }, p.getGrid().Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name).ToArray());
+
+                    fark.Value = 302L;
+                    Row(p, sinir).Cells["HDEGER"].Value = "7,25";
+                    Assert.Equal(new[] { "Kaydedilemedi" }, Session.Modal(() => Save(p)));
+                    Assert.Equal("Ayarlar Kaydedildi", Session.Field<ToolStripStatusLabel>(p, "tsPrmAciklama").Text);
+                    Assert.Equal(302m, Stored(20)["DEGER_DEC"]);
+                    Assert.Equal(302, Basic.KasaFarkNereye);
+                    Assert.Equal(0m, Stored(bekle)["DEGER_DEC"]);
+                    Assert.Equal(7.25m, Stored(sinir)["DEGER_DEC"]);
+                }
+            }
+            finally
+            {
+                Program.DL.ExeCute("DELETE FROM KASA_ICMAL_PARAMS WHERE ID=" + secim, db);
+            }
+        }
+
+        [Fact]
+        public void TimePickerAndDigitFilter_KeepToTheirOwnCells()
+        {
+            long saat = Add("Kapanış Saati", "time", "'08:30'", "NULL", "''"), bir = Add("Bir", "int", "NULL", "1", "''"),
+                iki = Add("İki", "int", "NULL", "2", "''"), not = Add("Not", "nvarchar(300)", "'x'", "NULL", "''");
             var (form, _, p) = Open();
             using (form)
             {
-                var virman = (DataGridViewComboBoxCell)Row(p, 10).Cells["HDEGER"];
-                Assert.Equal(new[] { "İşlem tarihi", "Z Tarihi" }, ((DataTable)virman.DataSource).Rows.Cast<DataRow>().Select(r => r["AD"]).ToArray());
-                var fark = (DataGridViewComboBoxCell)Row(p, 20).Cells["HDEGER"];
-                Assert.Equal(new object[] { 0L, 302L, 75995L }, ((DataTable)fark.DataSource).Rows.Cast<DataRow>().Select(r => r["ID"]).OrderBy(i => i).ToArray());
-                Assert.Equal(75995L, Row(p, 30).Cells["HDEGER"].Value);
-                Assert.Equal("", Row(p, bekle).Cells["HDEGER"].Value);
-                Assert.Equal(12.5m.ToString("#0.#0"), Row(p, sinir).Cells["HDEGER"].Value);
-                Assert.Equal(new[] { "AD", "HDEGER" }, p.getGrid().Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name).ToArray());
+                var grid = p.getGrid();
+                var picker = Session.Find<DateTimePicker>(grid, "ObjeTime");
+                grid.CurrentCell = Row(p, saat).Cells["AD"];
+                Assert.False(picker.Visible);
+                Assert.Equal("Kapanış Saati", Row(p, saat).Cells["AD"].Value);
 
-                fark.Value = 302L;
-                Row(p, sinir).Cells["HDEGER"].Value = "7,25";
-                Save(p);
-                Assert.Equal("Ayarlar Kaydedildi", Session.Field<ToolStripStatusLabel>(p, "tsPrmAciklama").Text);
-                Assert.Equal(302m, Stored(20)["DEGER_DEC"]);
-                Assert.Equal(302, Basic.KasaFarkNereye);
-                Assert.Equal(System.DBNull.Value, Stored(bekle)["DEGER_DEC"]);
-                Assert.Equal(7.25m, Stored(sinir)["DEGER_DEC"]);
+                bool Accepts(long id, char c)
+                {
+                    grid.CurrentCell = Row(p, id).Cells["HDEGER"];
+                    grid.BeginEdit(true);
+                    var press = new KeyPressEventArgs(c);
+                    typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid.EditingControl, new object[] { press });
+                    grid.EndEdit();
+                    return !press.Handled;
+                }
+                Assert.False(Accepts(bir, 'a'));
+                Assert.False(Accepts(iki, 'a'));
+                Assert.True(Accepts(not, 'a'));
             }
         }
 

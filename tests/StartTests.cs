@@ -38,6 +38,19 @@ namespace AlriRa.Tests
             Assert.True(Program.DL.ExeCute("ALTER TABLE KASA_ICMAL DROP COLUMN HESAP_TARIHI", db));
             new DataObje().DataBaseChecked();
             Assert.Equal("ID,LOKASYON", Program.DL.GetColumnList("SELECT ID,LOKASYON,HESAP_TARIHI FROM KASA_ICMAL WHERE 1=0", "--", db).Substring(0, 11));
+
+            // A missing default row is written again, and one that is there is left alone.
+            var param = Session.Field<List<Table>>(new DataObje(), "TableList").Single(t => t.TableName == "KASA_ICMAL_PARAMS");
+            Assert.True(Program.DL.ExeCute("DELETE FROM KASA_ICMAL_PARAMS WHERE ID=30", db));
+            param.CreateFirstRecord();
+            Assert.Equal("", param.Error);
+            Assert.Equal(new object[] { 10L, 20L, 30L, 100L }, Program.DL.GetList("SELECT ID FROM KASA_ICMAL_PARAMS ORDER BY ID", db).ToArray());
+
+            // A database without projects or staff still reads its parameters.
+            Assert.True(Program.DL.ExeCute(new List<string> { "DELETE FROM PROJE", "DELETE FROM PERSONEL" }, db));
+            Basic.ReadParameter();
+            Assert.Equal(0, Basic.ErpProjeId);
+            Assert.Equal(75995, Basic.KasaFazlasiNereye);
         }
 
         [Fact]

@@ -288,13 +288,14 @@ namespace AlriRa.App
         {
            
             // Adds one menu entry for each Aksiyon value, including EMailGonder, with the enum
-            // name as its text; no click handler is attached here.
+            // name as its text and name; no click handler is attached here.
             foreach (Aksiyon val in (Aksiyon[])Enum.GetValues(typeof(Aksiyon)))
             {
                 if (!OBJ.DropDownItems.ContainsKey(val.ToString()))
                 {
                     System.Windows.Forms.ToolStripMenuItem tlsItem = new System.Windows.Forms.ToolStripMenuItem(val.ToString());
                     tlsItem.Text = val.ToString();
+                    tlsItem.Name = val.ToString();
                     OBJ.DropDownItems.Add(tlsItem);
                 }
 

@@ -477,9 +477,9 @@ namespace AlriRa.App
             }
         }
         /// <summary>
-        /// Expected amount for one currency code, matched by how names end. It adds carry-over rows
-        /// named "Kasa Devir ... code", the tillValue of non-sales cash rows, and NAKIT from
-        /// matching cash-sales rows. As a side effect it also records any new currency names.
+        /// Expected amount for one currency code, matched by how names end. It adds the tillValue,
+        /// in that currency, of carry-over rows named "Kasa Devir ... code" and of non-sales cash
+        /// rows, and NAKIT from matching cash-sales rows. As a side effect it also records any new currency names.
         /// </summary>
         private decimal GetKasaTutar(string dvz)
         {
@@ -488,7 +488,7 @@ namespace AlriRa.App
             {
                 if (item.name.StartsWith("Kasa Devir") && item.name.EndsWith(dvz))
                 {
-                    value += item.value;
+                    value += item.tillValue;
                 }
             }
 
@@ -621,8 +621,8 @@ GROUP BY FT.ID,T.AD,D.FINANS_ISLEM_TURU,DOVIZ_AD.AD,FT.AD
                     if (deger == 0) continue;
                     // Foreign rows show the currency amount in the name; main-currency rows leave
                     // it blank, giving "Kasa Devir  TRY". Example: 200 USD at 30 gives "Kasa Devir
-                    // 200.00 USD", value 6000, and adds 6000 to the header.
-                    Devreden.Add(new icmalItem { id = Devreden.Count(), name = "Kasa Devir " + (row["DOVIZ_AD"].ToString() != Basic.AnaParaBirimi ? Convert.ToDecimal(row["DEVREDEN"]).ToString("#,#0.#0") : "") + " " + row["DOVIZ_AD"].ToString(), value = deger * Convert.ToDecimal(row["KUR"]), header = false, positive = true });
+                    // 200.00 USD", value 6000, tillValue 200, and adds 6000 to the header.
+                    Devreden.Add(new icmalItem { id = Devreden.Count(), name = "Kasa Devir " + (row["DOVIZ_AD"].ToString() != Basic.AnaParaBirimi ? Convert.ToDecimal(row["DEVREDEN"]).ToString("#,#0.#0") : "") + " " + row["DOVIZ_AD"].ToString(), value = deger * Convert.ToDecimal(row["KUR"]), tillValue = deger, header = false, positive = true });
                     Devreden.First().value += Convert.ToDecimal(row["DEVREDEN"]) * Convert.ToDecimal(row["KUR"]);
                     if (!dovizler.Contains(row["DOVIZ_AD"].ToString()))
                         dovizler.Add(row["DOVIZ_AD"].ToString());
@@ -750,7 +750,7 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
                 lstDb.Add(new DataBaseParametre("@FINANS", "nvarchar(max)", ""));
             lstDb.Add(new DataBaseParametre("@ALINDI", "bit", "True"));
             // Records the logged-in user and the current time as the closing.
-            lstDb.Add(new DataBaseParametre("@HESABI_ALAN", "bigint", Basic.Personel.id.ToString("#0")));
+            lstDb.Add(new DataBaseParametre("@HESABI_ALAN", "bigint", (Basic.Personel?.id ?? 0).ToString("#0")));
             lstDb.Add(new DataBaseParametre("@HESAP_TARIHI", "datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             if (Program.DL.ExeCute(strQuery, lstDb, Program.DBI))
                 id = _id;
@@ -773,6 +773,8 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
             // Ids of earlier postings are dropped from the object here; finansIslemSil only sees
             // what this list holds afterwards.
             if (finansIdStr != null) finansIdStr.Clear(); else finansIdStr = new List<string>();
+            // Expected values are taken afresh, so a retry adjusts the main-currency one only once.
+            CalcGirisNakit();
             // Index 1 is the main-currency cash row, by the order LoadGirisNakit builds.
             var anaPara = GirisNakit[1];
             anaPara.difference = (anaPara.value / 1) - anaPara.tillValue;
@@ -850,7 +852,7 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
             str += "," + item.miktar.ToString("#0.#00000").Replace(",", "."); // TUTAR
             str += ",0,0,0"; //SECIM,TAHSILID,FIS 
             str += ",'" + DateTime.Now.ToString("yyyy-MM-dd") + "'"; //VADE_TARIHI
-            str += "," + Basic.Personel.id.ToString(); //FK_PERSONEL
+            str += "," + (Basic.Personel?.id ?? 0).ToString(); //FK_PERSONEL
             str += ",'Kasa Icmal'"; //ACIKLAMA
             str += ",1,'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',1,null"; //TAKSIT_SAYISI,ISLEM_TARIHI,YENIDEN_TAKSIT,unboundKUPON
             str += ",0,0,0,0)"; //BANKA_POS_TAKSIT,CARI_ADRES,MUHASEBELESTI,TAKSIT_FISI
@@ -934,7 +936,7 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
             str += "," + tutar.ToString("#0.#00000").Replace(",", "."); // TUTAR
             str += ",0,0,0"; //SECIM,TAHSILID,FIS 
             str += ",'" + tarih.ToString("yyyy-MM-dd") + "'"; //VADE_TARIHI
-            str += "," + Basic.Personel.id.ToString(); //FK_PERSONEL
+            str += "," + (Basic.Personel?.id ?? 0).ToString(); //FK_PERSONEL
             str += ",'Kasa Icmal'"; //ACIKLAMA
             str += ",1,'" + tarih.ToString("yyyy-MM-dd HH:mm:ss") + "',1,null"; //TAKSIT_SAYISI,ISLEM_TARIHI,YENIDEN_TAKSIT,unboundKUPON
             str += ",0,0,0,0)"; //BANKA_POS_TAKSIT,CARI_ADRES,MUHASEBELESTI,TAKSIT_FISI
