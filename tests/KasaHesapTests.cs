@@ -169,13 +169,15 @@ namespace AlriRa.Tests
                 Assert.Equal(0, Count("SELECT COUNT(*) FROM FINANS_DETAY WHERE FINANS IN (" + string.Join(",", first) + ")"));
                 Assert.Equal(1, Count("SELECT COUNT(*) FROM KASA_ICMAL"));
                 Assert.Equal(80, Count("SELECT CAST(TUTAR AS BIGINT) FROM FINANS_DETAY WHERE FINANS_ISLEM_TURU=94 AND KART_BORCLU=101 AND KART_ALACAKLI=75995"));
-                // After another Listele the tab of the closed Z still closes.
+                // After another Listele the tab of the closed Z still closes, with no error window.
                 var tabs = Session.Find<TabControl>(main, "tabC");
                 var tab = tabs.SelectedTab;
                 tabs.SelectedIndex = 0;
                 Session.Find<Button>(main, "btListele").PerformClick();
                 tabs.SelectedTab = tab;
-                Session.Find<MenuStrip>(f, "menuStrip1").Items["tsKapat"].PerformClick();
+                var opened = new List<string>();
+                Session.Modal(() => Session.Find<MenuStrip>(f, "menuStrip1").Items["tsKapat"].PerformClick(), fill: w => { opened.Add(w.Text); w.Close(); });
+                Assert.Empty(opened);
                 Assert.Single(Session.Find<DataGridView>(main, "GRDList").Rows);
                 main.Close();
             }

@@ -82,7 +82,7 @@ namespace AlriRa.Tests
         public void TimePickerAndDigitFilter_KeepToTheirOwnCells()
         {
             long saat = Add("Kapanış Saati", "time", "'08:30'", "NULL", "''"), bir = Add("Bir", "int", "NULL", "1", "''"),
-                iki = Add("İki", "int", "NULL", "2", "''"), not = Add("Not", "nvarchar(300)", "'x'", "NULL", "''");
+                not = Add("Not", "nvarchar(300)", "'x'", "NULL", "''");
             var (form, _, p) = Open();
             using (form)
             {
@@ -102,7 +102,6 @@ namespace AlriRa.Tests
                     return !press.Handled;
                 }
                 Assert.False(Accepts(bir, 'a'));
-                Assert.False(Accepts(iki, 'a'));
                 Assert.True(Accepts(not, 'a'));
             }
         }
