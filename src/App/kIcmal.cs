@@ -479,7 +479,8 @@ namespace AlriRa.App
         /// <summary>
         /// Expected amount for one currency code, matched by how names end. It adds the tillValue,
         /// in that currency, of carry-over rows named "Kasa Devir ... code" and of non-sales cash
-        /// rows, and NAKIT from matching cash-sales rows. As a side effect it also records any new currency names.
+        /// rows, and NAKIT from matching cash-sales rows. As a side effect it also records any new
+        /// currency names.
         /// </summary>
         private decimal GetKasaTutar(string dvz)
         {
