@@ -59,7 +59,7 @@ namespace AlriRa
             LoadTablo("KASA_AD");
             LoadTablo("PROJE");
             LoadKasaIcmalParam();
-            Personel = personeller.FirstOrDefault();
+            Personel = personeller.FirstOrDefault() ?? new App.BaseTable();
             ErpProjeId = projeler.FirstOrDefault()?.id ?? 0;
             LKontrol();
         }

@@ -751,7 +751,7 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
                 lstDb.Add(new DataBaseParametre("@FINANS", "nvarchar(max)", ""));
             lstDb.Add(new DataBaseParametre("@ALINDI", "bit", "True"));
             // Records the logged-in user and the current time as the closing.
-            lstDb.Add(new DataBaseParametre("@HESABI_ALAN", "bigint", (Basic.Personel?.id ?? 0).ToString("#0")));
+            lstDb.Add(new DataBaseParametre("@HESABI_ALAN", "bigint", Basic.Personel.id.ToString("#0")));
             lstDb.Add(new DataBaseParametre("@HESAP_TARIHI", "datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             if (Program.DL.ExeCute(strQuery, lstDb, Program.DBI))
                 id = _id;
@@ -853,7 +853,7 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
             str += "," + item.miktar.ToString("#0.#00000").Replace(",", "."); // TUTAR
             str += ",0,0,0"; //SECIM,TAHSILID,FIS 
             str += ",'" + DateTime.Now.ToString("yyyy-MM-dd") + "'"; //VADE_TARIHI
-            str += "," + (Basic.Personel?.id ?? 0).ToString(); //FK_PERSONEL
+            str += "," + Basic.Personel.id.ToString(); //FK_PERSONEL
             str += ",'Kasa Icmal'"; //ACIKLAMA
             str += ",1,'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',1,null"; //TAKSIT_SAYISI,ISLEM_TARIHI,YENIDEN_TAKSIT,unboundKUPON
             str += ",0,0,0,0)"; //BANKA_POS_TAKSIT,CARI_ADRES,MUHASEBELESTI,TAKSIT_FISI
@@ -937,7 +937,7 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
             str += "," + tutar.ToString("#0.#00000").Replace(",", "."); // TUTAR
             str += ",0,0,0"; //SECIM,TAHSILID,FIS 
             str += ",'" + tarih.ToString("yyyy-MM-dd") + "'"; //VADE_TARIHI
-            str += "," + (Basic.Personel?.id ?? 0).ToString(); //FK_PERSONEL
+            str += "," + Basic.Personel.id.ToString(); //FK_PERSONEL
             str += ",'Kasa Icmal'"; //ACIKLAMA
             str += ",1,'" + tarih.ToString("yyyy-MM-dd HH:mm:ss") + "',1,null"; //TAKSIT_SAYISI,ISLEM_TARIHI,YENIDEN_TAKSIT,unboundKUPON
             str += ",0,0,0,0)"; //BANKA_POS_TAKSIT,CARI_ADRES,MUHASEBELESTI,TAKSIT_FISI
