@@ -17,7 +17,7 @@ namespace AlriRa
         public string password;
         public string catalogName;
         public string connectionString;
-        public bool IntegradntegratedSecurity;
+        public bool IntegratedSecurity;
         private CultureInfo cultureInfo = new CultureInfo("EN");
         /// <summary>
         /// Boş yapıcı method.
@@ -65,9 +65,9 @@ namespace AlriRa
             builder.UserID = userId;
             builder.Password = password;
             builder.InitialCatalog = catalogName;
-            builder.IntegratedSecurity = IntegradntegratedSecurity;
+            builder.IntegratedSecurity = IntegratedSecurity;
             builder.MultipleActiveResultSets = false;
-            return builder.ConnectionString.ToString();
+            return builder.ConnectionString;
         }
         public void ConnectionStringChange(string connectionString)
         {
@@ -83,7 +83,7 @@ namespace AlriRa
         /// </summary>
         public void ConnectionStringParse()
         {
-            IntegradntegratedSecurity = false;
+            IntegratedSecurity = false;
             if (connectionString.Trim().Equals(string.Empty))
             {
                 hostName = "";
@@ -118,7 +118,7 @@ namespace AlriRa
                         if (item.ToUpper(cultureInfo).Contains("INTEGRATED SECURITY"))
                         {
                             string[] data = item.Split(new[] { '=' }, 2);
-                            if (data.Length > 1 && data[1].Trim().ToUpper(cultureInfo).Equals("TRUE")) IntegradntegratedSecurity = true;
+                            if (data.Length > 1 && data[1].Trim().ToUpper(cultureInfo).Equals("TRUE")) IntegratedSecurity = true;
                         }
                         if (item.ToUpper(cultureInfo).Contains("USER ID"))
                         {

@@ -17,7 +17,7 @@ namespace AlriRa.Tests
             Assert.Equal("ERP12", dbi.DatabaseCatalog());
             Assert.Equal("sa", dbi.UserId());
             Assert.Equal("gizli", dbi.Password());
-            Assert.True(dbi.IntegradntegratedSecurity);
+            Assert.True(dbi.IntegratedSecurity);
             Assert.Equal(@"srv,1433\ERP12", dbi.ToString());
 
             var built = new DataBaseInfo("m", "srv", "sa", "gizli", "master");
@@ -34,7 +34,7 @@ namespace AlriRa.Tests
             Assert.Equal("a=b;c", quoted.Password());
             Assert.Equal("master", quoted.DatabaseCatalog());
             dbi.ConnectionStringChange("Data Source=srv;User ID=sa;Password=gizli");
-            Assert.False(dbi.IntegradntegratedSecurity);
+            Assert.False(dbi.IntegratedSecurity);
         }
 
         [Fact]
