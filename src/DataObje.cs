@@ -81,9 +81,9 @@ namespace AlriRa
             // 'a,,b' and ',', the first match at 2 stores 'a' and leaves ',b'. A match at position
             // 1 stores nothing and drops the delimiter, leaving 'b'. No match stores 'b' and ends.
             // Empty pieces are never stored.
-            ScalarFunction func_RAP_KASAICMAL_LISTESI = new ScalarFunction();
-            func_RAP_KASAICMAL_LISTESI.Name = "fn_Split_nvarchar";
-            func_RAP_KASAICMAL_LISTESI.CreateCommandText = @"CREATE FUNCTION [dbo].[fn_Split_nvarchar](@text varchar(MAX), @delimiter varchar(20) = ' ')
+            ScalarFunction func_fn_Split_nvarchar = new ScalarFunction();
+            func_fn_Split_nvarchar.Name = "fn_Split_nvarchar";
+            func_fn_Split_nvarchar.CreateCommandText = @"CREATE FUNCTION [dbo].[fn_Split_nvarchar](@text varchar(MAX), @delimiter varchar(20) = ' ')
 RETURNS @Strings TABLE
 (   
   position int IDENTITY PRIMARY KEY,
@@ -113,7 +113,7 @@ WHILE (LEN(@text) > 0)
     END
   RETURN
 END";
-            ScalarFunctionList.Add(func_RAP_KASAICMAL_LISTESI);
+            ScalarFunctionList.Add(func_fn_Split_nvarchar);
 
         }
         void procedureListFill()
@@ -234,21 +234,21 @@ END";
 
             // Columns go through ColumnsAdd, which rejects a name already present (compared
             // trimmed and case-insensitively). Such a call only sets Error and adds nothing.
-            Table tbl_BARKOD = new Table("KASA_ICMAL");
-            tbl_BARKOD.ColumnsAdd("ID", "bigint", " not null ", true);
-            tbl_BARKOD.ColumnsAdd("LOKASYON", "bigint", "", false);
-            tbl_BARKOD.ColumnsAdd("PC_AD", "bigint", "", false);
-            tbl_BARKOD.ColumnsAdd("PERSONEL", "bigint", "", false);
-            tbl_BARKOD.ColumnsAdd("LOKASYON", "bigint", "", false);
-            tbl_BARKOD.ColumnsAdd("TARIH", "datetime", "", false);
-            tbl_BARKOD.ColumnsAdd("Z_NO", "int", "", false);
-            tbl_BARKOD.ColumnsAdd("ICMAL", "ntext", "", false);
-            tbl_BARKOD.ColumnsAdd("DURUM", "nvarchar(max)", "", false);
-            tbl_BARKOD.ColumnsAdd("ALINDI", "bit", "", false);
-            tbl_BARKOD.ColumnsAdd("HESABI_ALAN", "bigint", "", false);
-            tbl_BARKOD.ColumnsAdd("HESAP_TARIHI", "datetime", "", false);
-            tbl_BARKOD.ColumnsAdd("FINANS", "nvarchar(max)", "", false);
-            TableList.Add(tbl_BARKOD);
+            Table tbl_KASA_ICMAL = new Table("KASA_ICMAL");
+            tbl_KASA_ICMAL.ColumnsAdd("ID", "bigint", " not null ", true);
+            tbl_KASA_ICMAL.ColumnsAdd("LOKASYON", "bigint", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("PC_AD", "bigint", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("PERSONEL", "bigint", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("LOKASYON", "bigint", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("TARIH", "datetime", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("Z_NO", "int", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("ICMAL", "ntext", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("DURUM", "nvarchar(max)", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("ALINDI", "bit", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("HESABI_ALAN", "bigint", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("HESAP_TARIHI", "datetime", "", false);
+            tbl_KASA_ICMAL.ColumnsAdd("FINANS", "nvarchar(max)", "", false);
+            TableList.Add(tbl_KASA_ICMAL);
             Table tbl_PARAM = new Table("KASA_ICMAL_PARAMS");
             // The "Identity" in this column's properties makes DefaultRecordCreate wrap the
             // default inserts in identity_insert on/off. New rows then number from 100, above the
@@ -296,7 +296,7 @@ END";
                 {
                     List<string> Commands = new List<string>();
                     // -1 is the fallback the code reads as "no view with this name".
-                    long viewId = Program.DL.GetInt64("SELECT TOP 1 object_id FROM Sys.views Where Name='" + item.Name.ToString() + "'", -1, Program.DBI);
+                    long viewId = Program.DL.GetInt64("SELECT TOP 1 object_id FROM Sys.views Where Name='" + item.Name + "'", -1, Program.DBI);
                     // DROP is queued only for an existing view. The CREATE then runs in the same
                     // batch list, so a rebuild replaces the view in one ExeCute call.
                     if (reCreate && viewId > 0) Commands.Add("DROP VIEW " + item.Name);
@@ -320,7 +320,7 @@ END";
                 foreach (var item in ProcedureList)
                 {
                     List<string> Commands = new List<string>();
-                    long procedureId = Program.DL.GetInt64("SELECT TOP 1 object_id FROM Sys.procedures Where Name='" + item.Name.ToString() + "'", -1, Program.DBI);
+                    long procedureId = Program.DL.GetInt64("SELECT TOP 1 object_id FROM Sys.procedures Where Name='" + item.Name + "'", -1, Program.DBI);
                     // Same pattern as views: drop only when the object exists and a rebuild is
                     // asked for, then create.
                     if (ReCreate && procedureId>0) Commands.Add("DROP PROCEDURE " + item.Name);
@@ -397,8 +397,8 @@ END";
                 {
                     // Constraints are matched by name against sys.default_constraints only, and
                     // created when the lookup returns the 0 fallback.
-                    long reCord = Program.DL.GetInt64("SELECT TOP 1 object_id FROM sys.default_constraints WHERE name='" + item.Name + "'",0,Program.DBI);
-                    if (reCord == 0)
+                    long constraintId = Program.DL.GetInt64("SELECT TOP 1 object_id FROM sys.default_constraints WHERE name='" + item.Name + "'",0,Program.DBI);
+                    if (constraintId == 0)
                         Program.DL.ExeCute(item.CommandText,Program.DBI);
                 }
             }
@@ -441,7 +441,7 @@ END";
         static void DefaultRecordCreate(Table tbl,DataBaseInfo dbi = null)
         {
             bool exHaveId = false;
-            if (tbl.Columns[0].Proterties.Contains("Identity")) exHaveId = true;
+            if (tbl.Columns[0].Properties.Contains("Identity")) exHaveId = true;
             if (dbi == null) dbi = Program.DBI;
             if (tbl.FirstRecords.Count>0)
             {
@@ -487,7 +487,7 @@ END";
                         {
                             // Type and property text go into ALTER TABLE unchanged. A column's
                             // DefaultValueCommand runs only after its ADD succeeded.
-                            if (Program.DL.ExeCute("ALTER TABLE " + tbl.TableName + " ADD " + item.Name + " " + item.Type + " " + item.Proterties,dbi))
+                            if (Program.DL.ExeCute("ALTER TABLE " + tbl.TableName + " ADD " + item.Name + " " + item.Type + " " + item.Properties,dbi))
                             {
                                 if (item.DefaultValueCommand != "")
                                 {
@@ -586,7 +586,7 @@ END";
                     Column dC = new Column();
                     dC.Name = columnName;
                     dC.Type = ColumnType;
-                    dC.Proterties = ColumnProperty;
+                    dC.Properties = ColumnProperty;
                     dC.PrimaryKey = PrimaryKey;
                     dC.DefaultValueCommand = "";
                     Columns.Add(dC);
@@ -624,7 +624,7 @@ END";
                     Column dC = new Column();
                     dC.Name = columnName;
                     dC.Type = ColumnType;
-                    dC.Proterties = ColumnProperty;
+                    dC.Properties = ColumnProperty;
                     dC.PrimaryKey = PrimaryKey;
                     dC.DefaultValueCommand = DefaultValueCommand;
                     Columns.Add(dC);
@@ -669,11 +669,11 @@ END";
             {
                 if (FirstCol == 0)
                 {
-                    st.AppendLine(item.Name + " " + item.Type + " " + item.Proterties);
+                    st.AppendLine(item.Name + " " + item.Type + " " + item.Properties);
                 }
                 else
                 {
-                    st.AppendLine("," + item.Name + " " + item.Type + " " + item.Proterties);
+                    st.AppendLine("," + item.Name + " " + item.Type + " " + item.Properties);
                 }
                 FirstCol++;
             }
@@ -724,7 +724,7 @@ END";
                         if(Program.DL.ExeCute(item.CommandText,Program.DBI))
                         {
                         }
-                        else Error = Program.DL.ErrorMessage().Message.ToString();
+                        else Error = Program.DL.ErrorMessage().Message;
                     }
                 }
                 IdentityOff();
@@ -764,7 +764,7 @@ END";
             string values = string.Empty;
             foreach (var clmn in Columns)
             {
-                if (!clmn.Proterties.ToLower().Contains("identity") && ROW.Table.Columns.Contains(clmn.Name))
+                if (!clmn.Properties.ToLower().Contains("identity") && ROW.Table.Columns.Contains(clmn.Name))
                 {
                     clmns = clmns + clmn.Name + ",";
                     values = values + "@" + clmn.Name + ",";
@@ -801,7 +801,7 @@ END";
             string sqlCommand = "";
             foreach (var clmn in Columns)
             {
-                if (clmn.Proterties.ToLower().Contains("identity"))
+                if (clmn.Properties.ToLower().Contains("identity"))
                 {
                     sqlCommand = "SELECT Top(1) " + clmn.Name + " From " + TableName + " where 1=1 ";
                 }
@@ -824,7 +824,7 @@ END";
             string clmsnkey = "";
             foreach (var clmn in Columns)
             {
-                if (clmn.Proterties.ToLower().Contains("identity"))
+                if (clmn.Properties.ToLower().Contains("identity"))
                 {
                     clmsnkey = " Where " + clmn.Name + "=@" + clmn.Name;
                 }
@@ -840,11 +840,11 @@ END";
     public class Column
     {
         /// <summary>
-        /// Proterties holds the raw SQL after the type, such as " not null " or " Not Null
+        /// Properties holds the raw SQL after the type, such as " not null " or " Not Null
         /// Identity(100,1)". It is spliced unchanged into CREATE and ALTER text and searched for
         /// identity markers.
         /// </summary>
-        internal string Name, Type, Proterties;
+        internal string Name, Type, Properties;
         internal bool PrimaryKey;
         internal string DefaultValueCommand;
         /// <summary>
@@ -853,7 +853,7 @@ END";
         /// </summary>
         public Column()
         {
-            Proterties = "";
+            Properties = "";
             DefaultValueCommand = "";
         }
     }
