@@ -64,7 +64,7 @@ namespace AlriRa
             // Event Added
             grdParam.CellClick +=  new DataGridViewCellEventHandler(gridCellClick);
             grdParam.Scroll +=     new ScrollEventHandler(gridScroll);
-            grdParam.ColumnWidthChanged += new DataGridViewColumnEventHandler(gridParamColumnWithChange);
+            grdParam.ColumnWidthChanged += new DataGridViewColumnEventHandler(gridParamColumnWidthChange);
             // CellEnter shares the click handler, so keyboard navigation also places the overlays.
             grdParam.CellEnter += new DataGridViewCellEventHandler(gridCellClick);
             grdParam.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(gridEditControl);
@@ -320,10 +320,10 @@ namespace AlriRa
             this.btnPrmClose.Text = "Kapat";
             this.btnPrmClose.UseVisualStyleBackColor = true;
             this.btnPrmClose.Click += new System.EventHandler(this.CloseParam);
-            // bntPrmSave
+            // btnPrmSave
             this.btnPrmSave.Dock = DockStyle.Right;
             this.btnPrmSave.Location = new Point(474, 2);
-            this.btnPrmSave.Name = "bntPrmSave";
+            this.btnPrmSave.Name = "btnPrmSave";
             this.btnPrmSave.Size = new Size(59, 31);
             this.btnPrmSave.TabIndex = 2;
             this.btnPrmSave.Text = "Kaydet";
@@ -400,8 +400,8 @@ namespace AlriRa
                 if (deger_tipi == "bigint" && comboStr != "") update += ",DEGER_STR='" + comboStr.Replace("'","''") + "'";
                 // A checkbox cell holds a bool, so DEGER_STR receives "True" or "False", which
                 // CreateGrid reads back without regard to case.
-                if (deger_tipi == "bit") update += "DEGER_STR='"+deger.ToString().Replace("'","''")+"'";
-                if (deger_tipi == "time") update += "DEGER_STR='" + deger.ToString().Replace("'","''") + "'";
+                if (deger_tipi == "bit") update += "DEGER_STR='"+deger.Replace("'","''")+"'";
+                if (deger_tipi == "time") update += "DEGER_STR='" + deger.Replace("'","''") + "'";
                 if (deger_tipi == "int") {
                     // An empty int cell is written as null.
                     if (deger == "") {
@@ -411,11 +411,11 @@ namespace AlriRa
                         update += "DEGER_DEC=" + intValue.ToString(CultureInfo.InvariantCulture);
                     }
                 }
-                if (deger_tipi.StartsWith("nvarchar")) update  += "DEGER_STR='" + deger.ToString().Replace("'","''") + "'";
+                if (deger_tipi.StartsWith("nvarchar")) update  += "DEGER_STR='" + deger.Replace("'","''") + "'";
                 if (deger_tipi == "decimal") {
                     // Commas become points before the value is parsed with the invariant culture,
                     // so "12,50" and "12.50" both save as 12.50.
-                    gecerli = decimal.TryParse(deger.ToString().Replace(",","."), NumberStyles.Float, CultureInfo.InvariantCulture, out decimal decValue);
+                    gecerli = decimal.TryParse(deger.Replace(",","."), NumberStyles.Float, CultureInfo.InvariantCulture, out decimal decValue);
                     update += "DEGER_DEC=" + decValue.ToString(CultureInfo.InvariantCulture);
                 }
                 // Each statement changes only the row with this row's ID.
@@ -493,7 +493,6 @@ namespace AlriRa
         /// to the status bar.
         /// </summary>
         private void ObjeButtonSec(object sender, EventArgs e) {
-            Button button = (Button)sender;
             // The button's parent is the grid it was added to in LoadGrid.
             DataGridView grd = (DataGridView)ObjeButton.Parent;
             if (grd!= null && grd.CurrentRow!= null)  {
@@ -510,7 +509,7 @@ namespace AlriRa
                         if (dl.ConnectionTest(dbInfo)) {
                             tsPrmAciklama.Text = "Bağlantı Başarılı";
                         } else {
-                            tsPrmAciklama.Text = dl.ErrorMessage().Message.ToString();
+                            tsPrmAciklama.Text = dl.ErrorMessage().Message;
                         }
                     }
                 }
@@ -534,13 +533,13 @@ namespace AlriRa
         private DataTable tbParametre(string sinifAd, object baglanti = null) {
             // The table name must stay KASA_ICMAL_PARAMS, because SaveParam checks it before
             // saving.
-            DataTable    _ = new DataTable("KASA_ICMAL_PARAMS");
+            DataTable    dt = new DataTable("KASA_ICMAL_PARAMS");
 
             // A null class name becomes an empty string and single quotes are doubled, so the
             // filter is always a well-formed literal.
-            Program.DL.TableFill(ref _, "SELECT * FROM KASA_ICMAL_PARAMS WHERE SINIFI='"+(sinifAd ?? "").Replace("'","''")+"'", Program.DBI);
+            Program.DL.TableFill(ref dt, "SELECT * FROM KASA_ICMAL_PARAMS WHERE SINIFI='"+(sinifAd ?? "").Replace("'","''")+"'", Program.DBI);
 
-            return  _;
+            return  dt;
         }
         private static DataTable GetParamTable()
         {
@@ -564,7 +563,6 @@ namespace AlriRa
         // Panel can close
         private void panelClose(object sender, EventArgs e)
         {
-            Button obj = (Button)sender;
             Dispose();
         }
 
@@ -601,7 +599,7 @@ namespace AlriRa
         /// Resizing a column moves the cells, so the picker is hidden rather than left over the
         /// wrong spot.
         /// </summary>
-        private void gridParamColumnWithChange(object sender, DataGridViewColumnEventArgs e)
+        private void gridParamColumnWidthChange(object sender, DataGridViewColumnEventArgs e)
         {
             DataGridView  grd= (DataGridView)sender;
             DateTimePicker tm= (DateTimePicker) Program.GetObject(grd,"DateTimePicker","ObjeTime");

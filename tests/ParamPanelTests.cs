@@ -31,7 +31,7 @@ namespace AlriRa.Tests
         }
 
         static DataGridViewRow Row(ParamPanel p, long id) => p.getGrid().Rows.Cast<DataGridViewRow>().Single(r => (long)r.Cells["ID"].Value == id);
-        static void Save(ParamPanel p) => Session.Find<Button>(p, "bntPrmSave").PerformClick();
+        static void Save(ParamPanel p) => Session.Find<Button>(p, "btnPrmSave").PerformClick();
         DataRow Stored(long id)
         {
             var dt = new DataTable();
