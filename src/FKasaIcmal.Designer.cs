@@ -52,7 +52,7 @@ namespace AlriRa
             this.Dt2 = new System.Windows.Forms.DateTimePicker();
             this.label19 = new System.Windows.Forms.Label();
             this.label18 = new System.Windows.Forms.Label();
-            this.cmbListeLoksayon = new System.Windows.Forms.ComboBox();
+            this.cmbListeLokasyon = new System.Windows.Forms.ComboBox();
             this.btListele = new System.Windows.Forms.Button();
             this.chkKapanma = new System.Windows.Forms.CheckBox();
             this.panTop.SuspendLayout();
@@ -361,7 +361,7 @@ namespace AlriRa
             this.tableLayoutPanel2.Controls.Add(this.Dt2, 1, 1);
             this.tableLayoutPanel2.Controls.Add(this.label19, 3, 0);
             this.tableLayoutPanel2.Controls.Add(this.label18, 2, 0);
-            this.tableLayoutPanel2.Controls.Add(this.cmbListeLoksayon, 2, 1);
+            this.tableLayoutPanel2.Controls.Add(this.cmbListeLokasyon, 2, 1);
             this.tableLayoutPanel2.Controls.Add(this.btListele, 5, 1);
             this.tableLayoutPanel2.Controls.Add(this.chkKapanma, 4, 1);
             this.tableLayoutPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -434,15 +434,15 @@ namespace AlriRa
             this.label18.Text = "Lokasyon";
             this.label18.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
             // 
-            // cmbListeLoksayon
+            // cmbListeLokasyon
             // 
-            this.cmbListeLoksayon.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.cmbListeLoksayon.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cmbListeLoksayon.FormattingEnabled = true;
-            this.cmbListeLoksayon.Location = new System.Drawing.Point(203, 25);
-            this.cmbListeLoksayon.Name = "cmbListeLoksayon";
-            this.cmbListeLoksayon.Size = new System.Drawing.Size(130, 21);
-            this.cmbListeLoksayon.TabIndex = 4;
+            this.cmbListeLokasyon.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.cmbListeLokasyon.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbListeLokasyon.FormattingEnabled = true;
+            this.cmbListeLokasyon.Location = new System.Drawing.Point(203, 25);
+            this.cmbListeLokasyon.Name = "cmbListeLokasyon";
+            this.cmbListeLokasyon.Size = new System.Drawing.Size(130, 21);
+            this.cmbListeLokasyon.TabIndex = 4;
             // 
             // btListele
             // 
@@ -499,7 +499,7 @@ namespace AlriRa
         private System.Windows.Forms.DateTimePicker Dt2;
         private System.Windows.Forms.DateTimePicker Dt1;
         private System.Windows.Forms.Label label17;
-        private System.Windows.Forms.ComboBox cmbListeLoksayon;
+        private System.Windows.Forms.ComboBox cmbListeLokasyon;
         private System.Windows.Forms.Label label18;
         private System.Windows.Forms.Button btListele;
         private System.Windows.Forms.ComboBox cmbListePc;

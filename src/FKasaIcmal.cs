@@ -110,17 +110,17 @@ namespace AlriRa
         {
             List<BaseTable> lokasyonlar = KullaniciLokasyonlariniGetir();
 
-            cmbListeLoksayon.Items.Clear();
+            cmbListeLokasyon.Items.Clear();
             // With the all-locations part present, the id 0 "Tümü" entry sorts first, so index 0
             // means every location; for a restricted user index 0 is a real location.
-            cmbListeLoksayon.Items.AddRange(lokasyonlar.ToArray());
+            cmbListeLokasyon.Items.AddRange(lokasyonlar.ToArray());
 
             cmbListePc.Items.Clear();
             // The terminal combo always starts with a "Tümü" entry of id 0, so index 0 there means
             // no terminal filter.
             cmbListePc.Items.Add(new BaseTable { id = 0, ad = "Tümü" });
             cmbListePc.Items.AddRange(Basic.pcler.ToArray());
-            cmbListeLoksayon.SelectedIndex = 0;
+            cmbListeLokasyon.SelectedIndex = 0;
             cmbListePc.SelectedIndex = 0;
             tsServer.Text = Program.DBI.hostName;
             tsCatalog.Text = Program.DBI.catalogName;
@@ -148,9 +148,9 @@ namespace AlriRa
             // A restricted user always sends a location: with the flag false and index 0 selected,
             // that first entry's id still goes out, while an unrestricted user at index 0 sends
             // none.
-            if (!SifreTumLokasyonlardaKullanilirMi || cmbListeLoksayon.SelectedIndex > 0)
+            if (!SifreTumLokasyonlardaKullanilirMi || cmbListeLokasyon.SelectedIndex > 0)
            
-                query += ", @Lokasyon='" + ((BaseTable)cmbListeLoksayon.SelectedItem).id.ToString() + "'";
+                query += ", @Lokasyon='" + ((BaseTable)cmbListeLokasyon.SelectedItem).id.ToString() + "'";
             if (cmbListePc.SelectedIndex > 0)
                 
                 query += ", @Pcler='" + ((BaseTable)cmbListePc.SelectedItem).id.ToString() + "'";
@@ -164,21 +164,21 @@ namespace AlriRa
             // clear and refill that same bound table so the grid keeps its columns and visibility.
             if (GRDList.DataSource == null)
             {
-                DataView dt = dtChange.DefaultView;
-                GRDList.DataSource = dt;
-                dt.Sort = getSortText();
+                DataView dv = dtChange.DefaultView;
+                GRDList.DataSource = dv;
+                dv.Sort = getSortText();
                 gridGorunumDuzenle();
             }
             else
             {
-                DataView dt = (DataView)GRDList.DataSource;
+                DataView dv = (DataView)GRDList.DataSource;
                 // Rows are cleared before Load so results from an earlier filter do not stay mixed
                 // with the new ones.
-                dt.Table.Rows.Clear();
-                dt.Sort = getSortText();
+                dv.Table.Rows.Clear();
+                dv.Sort = getSortText();
                 if (dtChange != null && dtChange.Rows.Count > 0)
                 {
-                    dt.Table.Load(new DataTableReader(dtChange));
+                    dv.Table.Load(new DataTableReader(dtChange));
                 }
             }
         }
@@ -213,7 +213,7 @@ namespace AlriRa
                     if (gridColumn.ValueType != null)
                     {
                         // Decimal columns show two decimals, a null shown as 0, right-aligned.
-                        if (gridColumn.ValueType.Name.ToString() == "Decimal")
+                        if (gridColumn.ValueType.Name == "Decimal")
                         {
                             gridColumn.DefaultCellStyle.Format = "n2";
                             gridColumn.DefaultCellStyle.NullValue = 0;
@@ -336,8 +336,7 @@ namespace AlriRa
 
         private void tsAyarlar_Click(object sender, EventArgs e)
         {
-            bool sifreOnay = SifreKontrol();
-            if ( ! sifreOnay )
+            if (!SifreKontrol())
             {
                 return;
             }
@@ -596,14 +595,14 @@ namespace AlriRa
         /// </summary>
         private bool VeritabaniGuncelle()
         {
-            System.Reflection.Assembly a = System.Reflection.Assembly.GetExecutingAssembly();
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 
-            string resourceName = a.GetManifestResourceNames()
+            string resourceName = assembly.GetManifestResourceNames()
                 .FirstOrDefault(x => x.EndsWith(
                     ".RAP_KASA_ICMAL_LISTESI.sql",
                     StringComparison.OrdinalIgnoreCase));
 
-            using (System.IO.Stream stream = resourceName == null ? null : System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
+            using (System.IO.Stream stream = resourceName == null ? null : assembly.GetManifestResourceStream(resourceName))
             {
                 // A null stream shows an error and returns false without executing anything.
                 if (stream == null)
@@ -650,8 +649,7 @@ namespace AlriRa
         /// </summary>
         private void LblVeritabaniGuncelle_Click(object sender, EventArgs e)
         {
-            bool sifreOnay = SifreKontrol();
-            if (!sifreOnay)
+            if (!SifreKontrol())
             {
                 return;
             }

@@ -63,7 +63,7 @@ namespace AlriRa.Tests
             Session.Login(db, 2);
             using (var f = Session.Main(new DateTime(2026, 12, 14)))
             {
-                Assert.Equal(new[] { "Şube" }, Session.Find<ComboBox>(f, "cmbListeLoksayon").Items.Cast<object>().Select(o => o.ToString()).ToArray());
+                Assert.Equal(new[] { "Şube" }, Session.Find<ComboBox>(f, "cmbListeLokasyon").Items.Cast<object>().Select(o => o.ToString()).ToArray());
                 Assert.Equal(new object[] { 7 }, Bound(f).Rows.Cast<DataRow>().Select(r => r["Z_NO"]).ToArray());
             }
             Session.Login(db, 1);
