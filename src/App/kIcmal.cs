@@ -220,41 +220,41 @@ namespace AlriRa.App
             KasaKalanList = Basic.NakitTeslim();
 
             decimal satisTutar, satisSatirTutar, iadeTutar;
-            string net_satis_tutar = "NET_SATIS_TUTAR";
+            string kolon = "NET_SATIS_TUTAR";
             // Every numeric column follows this pattern: the column must exist, be non-null and
             // parse as decimal, or the value is 0, so a Z row missing a column still loads.
-            satisTutar = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
-            net_satis_tutar = "SATIS_TUTAR";
-            satisSatirTutar = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
-            net_satis_tutar = "IADE_TUTAR";
-            iadeTutar = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
+            satisTutar = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
+            kolon = "SATIS_TUTAR";
+            satisSatirTutar = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
+            kolon = "IADE_TUTAR";
+            iadeTutar = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
 
-            net_satis_tutar = "NAKIT";
-            SatNakit = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
-            net_satis_tutar = "KREDI_KARTI";
-            SatKrediKart = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
-            net_satis_tutar = "TAHSILAT_CARISI";
-            SatTahsilatCarisi = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
-            net_satis_tutar = "KUPON";
-            SatKupon = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
-            net_satis_tutar = "PUAN";
-            SatPuan = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
-            net_satis_tutar = "ACIK_HESAP";
-            SatVeresiye = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value
-                && decimal.TryParse(selRow[net_satis_tutar].ToString(), out _)) ? Convert.ToDecimal(selRow[net_satis_tutar]) : 0);
+            kolon = "NAKIT";
+            SatNakit = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
+            kolon = "KREDI_KARTI";
+            SatKrediKart = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
+            kolon = "TAHSILAT_CARISI";
+            SatTahsilatCarisi = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
+            kolon = "KUPON";
+            SatKupon = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
+            kolon = "PUAN";
+            SatPuan = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
+            kolon = "ACIK_HESAP";
+            SatVeresiye = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value
+                && decimal.TryParse(selRow[kolon].ToString(), out _)) ? Convert.ToDecimal(selRow[kolon]) : 0);
 
-            net_satis_tutar = "FINANS";
+            kolon = "FINANS";
             // FINANS holds ids from an earlier closing; it is split only when non-empty, so
             // finansIdStr stays null for a shift never closed.
-            string finansIdStr1 = ((selRow.Table.Columns.Contains(net_satis_tutar) && selRow[net_satis_tutar] != DBNull.Value) ? selRow[net_satis_tutar].ToString() : "");
+            string finansIdStr1 = ((selRow.Table.Columns.Contains(kolon) && selRow[kolon] != DBNull.Value) ? selRow[kolon].ToString() : "");
             if (finansIdStr1 != "") finansIdStr = finansIdStr1.Split(',').ToList();
 
             // The header row carries net sales; the gross and return lines follow, and returns are
@@ -289,9 +289,9 @@ namespace AlriRa.App
             ZNo = ((selRow.Table.Columns.Contains(z_no_str) && selRow[z_no_str] != DBNull.Value
                 && short.TryParse(selRow[z_no_str].ToString(), out _)) ? (short)Convert.ToUInt16(selRow[z_no_str]) : 0);
 
-            string kart_ad_str = "CARI_PERSONEL";
-            Personel = ((selRow.Table.Columns.Contains(kart_ad_str) && selRow[kart_ad_str] != DBNull.Value
-                && long.TryParse(selRow[kart_ad_str].ToString(), out _)) ? (long)Convert.ToUInt64(selRow[kart_ad_str]) : 0);
+            string personel_str = "CARI_PERSONEL";
+            Personel = ((selRow.Table.Columns.Contains(personel_str) && selRow[personel_str] != DBNull.Value
+                && long.TryParse(selRow[personel_str].ToString(), out _)) ? (long)Convert.ToUInt64(selRow[personel_str]) : 0);
             // An unknown staff member stops loading here, with id -1 and a message, so the date
             // and till are not read.
             if (Basic.personeller.Where(p => p.id.Equals(Personel)).FirstOrDefault() == null)
@@ -551,7 +551,7 @@ namespace AlriRa.App
                     if (row["ID"].ToString() == "1")
                     {
                         decimal tutarDoviz = Convert.ToDecimal(row["TUTAR_DOV"]);
-                        var _ic = new icmalItem
+                        SatisDisi.Add(new icmalItem
                         {
                             id = SatisDisi.Count + 1
                             ,
@@ -560,8 +560,7 @@ namespace AlriRa.App
                             value = Convert.ToDecimal(row["TUTAR"])
                             ,
                             tillValue = tutarDoviz
-                        };
-                        SatisDisi.Add(_ic);
+                        });
                     }
                 }
                 tb.Dispose();
@@ -871,7 +870,7 @@ WHERE (ABS(ISNULL(D.BAKIYE,0))+ABS(ISNULL(H.BORC,0))+ABS(ISNULL(H.ALACAK,0)))>0
             decimal tutar = Math.Abs(item.difference);
             // Last second of the Z day, e.g. a 22:15 Z on the 10th gives 23:59:59 on the 10th,
             // unless the setting asks for the current time.
-            DateTime tarih = Tarih.Date.Date.AddDays(1).AddSeconds(-1);
+            DateTime tarih = Tarih.Date.AddDays(1).AddSeconds(-1);
             if (Basic.VirmanTarihiIslemTarihi)
                 tarih = DateTime.Now;
             // Main-currency branches apply only when the row name contains "TRY". A surplus is
