@@ -139,7 +139,7 @@ namespace AlriRa.App
                 db.Add(new DataBaseParametre("@VARSAYILANMI", "bit", Default.ToString()));
                 db.Add(new DataBaseParametre("@LOKASYON", "bigint", Lokasyon.ToString()));
                 db.Add(new DataBaseParametre("@DIZAYN_AD", "nvarchar", desingName, 50));
-                db.Add(new DataBaseParametre("@DOSYA", "ntext", DizaynData.ToString()));
+                db.Add(new DataBaseParametre("@DOSYA", "ntext", DizaynData));
 
                 if (Program.DL.ExeCute(SQL, db, Program.DBI))
                     return;
@@ -157,7 +157,7 @@ namespace AlriRa.App
                 // columns stay as stored.
                 string SQL = "UPDATE RAPOR_BELGE SET DOSYA=@DOSYA WHERE ID=@ID";
                 List<DataBaseParametre> db = new List<DataBaseParametre>();
-                db.Add(new DataBaseParametre("@DOSYA", "ntext", DizaynData.ToString()));
+                db.Add(new DataBaseParametre("@DOSYA", "ntext", DizaynData));
                 db.Add(new DataBaseParametre("@ID", "bigint", Id.ToString()));
                 if (Program.DL.ExeCute(SQL, db, Program.DBI))
                     return;

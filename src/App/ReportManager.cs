@@ -52,11 +52,11 @@ namespace AlriRa.App
             if (Basic.PrinterCheck(PrinterName))
                 printerName = PrinterName;
             else
-                printerName = string.Empty; ;
+                printerName = string.Empty;
         }
 
 
-        static void setPriviewKontrol(FastReport.Preview.PreviewControl previewControl)
+        static void setPreviewKontrol(FastReport.Preview.PreviewControl previewControl)
         {
             ReportPreview = previewControl;
         }
@@ -107,7 +107,7 @@ namespace AlriRa.App
                 rp.LoadFromString(rd.DizaynData);
                 // Must come after LoadFromString, because loading replaces the report dictionary
                 // and its saved connection settings.
-                FastReportRefresConnection(rp);
+                FastReportRefreshConnection(rp);
 
                 if (aksiyon == Aksiyon.Onizleme)
                 {
@@ -186,7 +186,7 @@ namespace AlriRa.App
             }
         }
 
-        static void FastReportRefresConnection(FastReport.Report rp)
+        static void FastReportRefreshConnection(FastReport.Report rp)
         {
             // A layout without connections gets a new MsSqlDataConnection. Otherwise only the
             // first connection is renamed and repointed, and any further ones keep their saved
@@ -210,7 +210,7 @@ namespace AlriRa.App
             try
             {
                 rp.LoadFromString(rd.DizaynData);
-                FastReportRefresConnection(rp);
+                FastReportRefreshConnection(rp);
 
                 DesignerForm f = new DesignerForm();
                 // AskSave is off, so closing the designer does not prompt; the single Yes/No
@@ -238,7 +238,7 @@ namespace AlriRa.App
             {
                 // Any load, designer or save failure is only shown to the user and is not
                 // rethrown.
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -251,7 +251,7 @@ namespace AlriRa.App
                 int Y = 0;
                 foreach (DataTable d in RDS.Tables)
                 {
-                    string TabloAD = d.TableName.ToString();
+                    string TabloAD = d.TableName;
                     if(TabloAD=="")
                     {
                         TabloAD = "Veri_" + Y.ToString();
@@ -271,7 +271,7 @@ namespace AlriRa.App
                 int Y = 0;
                 foreach (DataTable d in RDS.Tables)
                 {
-                    string TabloAD = d.TableName.ToString();
+                    string TabloAD = d.TableName;
                     if (TabloAD == "")
                     {
                         TabloAD = "Veri_" + Y.ToString();
@@ -289,7 +289,7 @@ namespace AlriRa.App
            
             // Adds one menu entry for each Aksiyon value, including EMailGonder, with the enum
             // name as its text and name; no click handler is attached here.
-            foreach (Aksiyon val in (Aksiyon[])Enum.GetValues(typeof(Aksiyon)))
+            foreach (Aksiyon val in Enum.GetValues(typeof(Aksiyon)))
             {
                 if (!OBJ.DropDownItems.ContainsKey(val.ToString()))
                 {
