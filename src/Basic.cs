@@ -147,8 +147,8 @@ namespace AlriRa
         private static void LoadTablo(string tableName)
         { 
             DataTable dt = new DataTable(tableName);
-            string buser = "ID,AD";
-            if (tableName == "SON_DOVIZ_KUR") buser = "DOVIZ_AD,AD,SATIS";
+            string kolonlar = "ID,AD";
+            if (tableName == "SON_DOVIZ_KUR") kolonlar = "DOVIZ_AD,AD,SATIS";
             string gnlSorgu = "";
             if (tableName == "KASA_AD" && !FKasaIcmal.SifreTumLokasyonlardaKullanilirMi)
             {
@@ -182,7 +182,7 @@ namespace AlriRa
             }
             else
             {
-                gnlSorgu = "SELECT " + buser + " FROM " + tableName;
+                gnlSorgu = "SELECT " + kolonlar + " FROM " + tableName;
             }
             Program.DL.TableFill(ref dt, gnlSorgu, Program.DBI);
             if (dt != null && dt.Rows.Count > 0)
@@ -195,7 +195,7 @@ namespace AlriRa
                     }
                 }
             }
-            Program.DL.TableFill(ref dt, "SELECT " + buser + " FROM " + tableName, Program.DBI);
+            Program.DL.TableFill(ref dt, "SELECT " + kolonlar + " FROM " + tableName, Program.DBI);
             if (dt != null && dt.Rows.Count > 0)
             {
                 foreach (DataRow dr in dt.Rows)
@@ -240,7 +240,7 @@ namespace AlriRa
         {
             foreach (var item in System.Drawing.Printing.PrinterSettings.InstalledPrinters)
             {
-                if (item.ToString().ToUpper() == printerName.ToString().ToUpper())
+                if (item.ToString().ToUpper() == printerName.ToUpper())
                 {
                     return true;
                 }
@@ -251,7 +251,7 @@ namespace AlriRa
         {
             try
             {
-                var value = decimal.Parse(metin);
+                decimal.Parse(metin);
                 return true;
             }
             catch (Exception)

@@ -56,7 +56,7 @@ namespace AlriRa
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());                
+                MessageBox.Show(ex.Message);                
             }
 
             return db;
