@@ -12,7 +12,7 @@ using Xunit;
 
 namespace AlriRa.Tests
 {
-    /// <summary>Jobs 5 to 8: one Z in its tab, the count, the closing and the print menu.</summary>
+    /// <summary>One Z in its tab, the count, the closing and the print menu.</summary>
     public class KasaHesapTests : IClassFixture<ErpDatabase>
     {
         readonly DataBaseInfo db;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AlriRa.Tests
 {
-    /// <summary>Jobs 4 and 10: the listing in the main window and the update script.</summary>
+    /// <summary>The listing in the main window and the update script.</summary>
     public class ListeTests : IClassFixture<ErpDatabase>
     {
         readonly DataBaseInfo db;

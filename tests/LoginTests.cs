@@ -4,7 +4,7 @@ using Xunit;
 
 namespace AlriRa.Tests
 {
-    /// <summary>Job 2: the login dialog on the stand-in's config.</summary>
+    /// <summary>The login dialog on the stand-in's config.</summary>
     public class LoginTests
     {
         [Fact]

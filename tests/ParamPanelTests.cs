@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AlriRa.Tests
 {
-    /// <summary>Job 9: the Parametreler tab.</summary>
+    /// <summary>The Parametreler tab.</summary>
     public class ParamPanelTests : IClassFixture<ErpDatabase>
     {
         readonly DataBaseInfo db;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace AlriRa.Tests
 {
-    /// <summary>Job 3: the database check and the parameters after a login.</summary>
+    /// <summary>The database check and the parameters after a login.</summary>
     public class StartTests : IClassFixture<ErpDatabase>
     {
         readonly DataBaseInfo db;
