@@ -38,7 +38,7 @@ namespace AlriRa.App
         public decimal ZSatisDisiOdemeTutar { get; set; } = decimal.Zero;
         public decimal ZSatisDisiMasrafTutar { get; set; } = decimal.Zero;
         public decimal ZKasaDevredenNakit { get; set; } = decimal.Zero;
-        public DateTime ZKasaDevrendenTarih { get; set; }
+        public DateTime ZKasaDevredenTarih { get; set; }
 
         public List<AltHesap> ZKasaDevir { get; set; }
         public List<AltHesap> ZNakit { get; set; }
