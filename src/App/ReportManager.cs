@@ -162,7 +162,7 @@ namespace AlriRa.App
                     saveFileDialog.Filter = xls ? "Excel XML Dosyası|*.xml" : "Web Arşivi|*.mht";
                     if (saveFileDialog.ShowDialog() == DialogResult.OK && saveFileDialog.FileName != "")
                     {
-                        FastReport.Export.ExportBase export = xls ? (FastReport.Export.ExportBase)new XMLExport() : new MHTExport();
+                        FastReport.Export.ExportBase export = xls ? new XMLExport() : new MHTExport();
                         export.ShowProgress = true;
                         rp.Prepare();
                         rp.Export(export, saveFileDialog.FileName);
